@@ -41,9 +41,9 @@ public class CollisionDetector : MonoBehaviour {
 			// The traffic car's front reaches past the player's rear plus 0.05, so it is ahead or
 			// alongside; otherwise the player is being caught from behind.
 			if (collider.bounds.center.z + otherTrafficCar.HalfSizeOfTheCarZ > carCollider.bounds.center.z - halfVehicleSizeZ + 0.05f) {
-				// Closing faster than 20 in Freeway or TwoWay ends the run; a slower hit ends it
+				// Closing faster than 20 in OneWay or TwoWay ends the run; a slower hit ends it
 				// only when auto-brake is off, and then as a continuable crash.
-				if (GameManager.Player.SpeedWithoutEffects - otherTrafficCar.actualSpeed > 20 && (GameManager.gameMode == GameManager.GameMode.Freeway || GameManager.gameMode == GameManager.GameMode.TwoWay)) {
+				if (GameManager.Player.SpeedWithoutEffects - otherTrafficCar.actualSpeed > 20 && (GameManager.gameMode == GameManager.GameMode.OneWay || GameManager.gameMode == GameManager.GameMode.TwoWay)) {
 					if (!crashedBefore) {
 						otherTrafficCar.FlashTheObject();
 					}
@@ -148,7 +148,7 @@ public class CollisionDetector : MonoBehaviour {
 		trafficCar.CrashOccured = true;
 
 		// Eğer duruyorsa araç crashlesin
-		if (trafficCar.actualSpeed <= 1 && (GameManager.gameMode == GameManager.GameMode.Freeway || GameManager.gameMode == GameManager.GameMode.TwoWay)) {
+		if (trafficCar.actualSpeed <= 1 && (GameManager.gameMode == GameManager.GameMode.OneWay || GameManager.gameMode == GameManager.GameMode.TwoWay)) {
 			if (!crashedBefore) {
 				trafficCar.FlashTheObject();
 			}

@@ -175,13 +175,14 @@ public class GameManager : MonoBehaviour {
     public static GameManager instance;
     private void Awake()
     {
-        // Only the first GameManager survives scene loads, and later copies destroy their own
-        // GameObject.
+        // Only the first GameManager survives scene loads; later copies destroy their own
+        // GameObject and stop here, so they never handle sceneLoaded.
         if (!instance) {
             instance = this;
             DontDestroyOnLoad(this.gameObject);
         }else{
 			GameObject.Destroy(this.gameObject);
+			return;
         }
         
         SceneManager.sceneLoaded += MyOnLevelWasLoaded;

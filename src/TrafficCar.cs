@@ -506,8 +506,8 @@ public class TrafficCar : MonoBehaviour
 		
 		TurnOnBrakes();
 
-		// Outside Infinite and TwoWay, a car below 80 stops colliding as soon as it brakes.
-		if (GameManager.gameMode != GameManager.GameMode.Infinite &&
+		// Outside OneWay and TwoWay, a car below 80 stops colliding as soon as it brakes.
+		if (GameManager.gameMode != GameManager.GameMode.OneWay &&
 		    GameManager.gameMode != GameManager.GameMode.TwoWay &&
 		    startValue < 80) {
 			trafficCarColliderObject.SetActive(false);
@@ -525,7 +525,7 @@ public class TrafficCar : MonoBehaviour
 		}
 
 		
-		if (GameManager.gameMode != GameManager.GameMode.Infinite &&
+		if (GameManager.gameMode != GameManager.GameMode.OneWay &&
 		    GameManager.gameMode != GameManager.GameMode.TwoWay) {
 			FlashTheObject();
 		}

@@ -1,0 +1,66 @@
+using UnityEngine;
+
+/// <summary>
+/// The main menu's camera work. Inspector: cameraPositions (spots Camera.main moves to: 0 the
+/// main view, 1 the paint and truck view, 3 the rim view), secondCameras (index 2 is the
+/// character-view camera of the profile menu; other entries may stay empty). The vehicle stand's
+/// Vehicle3DListChanger is found in the scene.
+/// </summary>
+public class CameraListManager : MonoBehaviour
+{
+    public static CameraListManager instance;
+
+    public Transform[] cameraPositions;
+    public Camera[] secondCameras;
+
+    private int currentCameraIndex;
+    private Vehicle3DListChanger vehicle3DListChanger;
+    private SimpleTween.Tween cameraTween;
+
+    public int CurrentCameraIndex
+    {
+        get { return currentCameraIndex; }
+        set { currentCameraIndex = value; }
+    }
+
+    public Vehicle3DListChanger Vehicle3DListChanger
+    {
+        get { return vehicle3DListChanger; }
+    }
+
+    void Awake()
+    {
+        instance = this;
+        currentCameraIndex = 0;
+        vehicle3DListChanger = FindObjectOfType<Vehicle3DListChanger>();
+    }
+
+    /// <summary>
+    /// Moves the main camera to position INDEX over the given seconds. Asking for the position it
+    /// is already at does nothing; set CurrentCameraIndex to -1 first to force the move.
+    /// </summary>
+    public void MoveCamera(int index, float overTime)
+    {
+        if (index == currentCameraIndex)
+            return;
+        currentCameraIndex = index;
+
+        Transform cameraTransform = Camera.main.transform;
+        Vector3 startPosition = cameraTransform.position;
+        Quaternion startRotation = cameraTransform.rotation;
+        Vector3 endPosition = cameraPositions[index].position;
+        Quaternion endRotation = cameraPositions[index].rotation;
+
+        SimpleTween.SimpleTweener.RemoveTween(cameraTween);
+        cameraTween = SimpleTween.SimpleTweener.AddTween(() => 0f, x =>
+        {
+            cameraTransform.position = Vector3.Lerp(startPosition, endPosition, x);
+            cameraTransform.rotation = Quaternion.Slerp(startRotation, endRotation, x);
+        }, 1f, overTime).Ease(SimpleTween.Easing.EaseOut);
+    }
+
+    public void TurnOnOffSecondCamera(int index, bool condition)
+    {
+        secondCameras[index].gameObject.SetActive(condition);
+    }
+}

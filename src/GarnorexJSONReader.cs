@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Brings in the remote settings, once per run: it sits in the menu scene and is kept across
+/// scenes (later copies remove themselves); should Instance be used before, it makes itself.
+/// It Inits the converter, reads the settings JSON (a GarnorexData) from the file named by the
+/// environment variable GARNOREX_SETTINGS, which stands in for the settings server (no variable
+/// or no file: the default GarnorexData), converts it and raises OnJSONDataChange.
+/// </summary>
+public class GarnorexJSONReader : MonoBehaviour
+{
+    public const string SettingsVariable = "GARNOREX_SETTINGS";
+
+    private static GarnorexJSONReader instance;
+
+    private GarnorexDataConverter garnorexDataConverter;
+
+    public Action<bool> OnJSONDataChange { get; set; }
+
+    public static GarnorexJSONReader Instance
+    {
+        get
+        {
+            if (instance == null)
+                new GameObject("GarnorexJSONReader").AddComponent<GarnorexJSONReader>();
+            return instance;
+        }
+    }
+
+    public GarnorexDataConverter GarnorexDataConverter
+    {
+        get { return garnorexDataConverter; }
+    }
+
+    private void Awake()
+    {
+        // The menu scene brings a copy on every visit; the first one stays.
+        if (instance != null && instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        instance = this;
+        DontDestroyOnLoad(gameObject);
+
+        garnorexDataConverter = new GarnorexDataConverter();
+        garnorexDataConverter.Init();
+        ReadData();
+    }
+
+    private void ReadData()
+    {
+        GarnorexData data = new GarnorexData();
+        string path = Environment.GetEnvironmentVariable(SettingsVariable);
+        if (!string.IsNullOrEmpty(path) && File.Exists(path))
+        {
+            Debug.Log("GarnorexJSONReader: settings from " + path);
+            data = JsonUtility.FromJson<GarnorexData>(File.ReadAllText(path));
+        }
+        else
+        {
+            Debug.Log("GarnorexJSONReader: no settings file, default settings");
+        }
+
+        garnorexDataConverter.ConvertDataToMeaningfulValues(data);
+        if (OnJSONDataChange != null)
+            OnJSONDataChange(true);
+    }
+}

@@ -1,0 +1,99 @@
+// Stands in for the Wwise sound engine's Unity API (AkSoundEngine): no audio; it keeps the loaded banks,
+// which events play, are paused or stopped, the RTPC values and switches, and logs each call (an RTPC when
+// it has moved a whole unit).
+using System.Collections.Generic;
+using UnityEngine;
+
+public enum AKRESULT { AK_Success = 1, AK_Fail = 2 }
+
+public enum AkActionOnEventType
+{
+    AkActionOnEventType_Stop = 0,
+    AkActionOnEventType_Pause = 1,
+    AkActionOnEventType_Resume = 2
+}
+
+public enum AkCurveInterpolation { AkCurveInterpolation_Linear = 4 }
+
+public static class AkSoundEngine
+{
+    static readonly HashSet<string> banks = new HashSet<string> ();
+    static readonly Dictionary<string, string> events = new Dictionary<string, string> ();
+    static readonly Dictionary<string, float> rtpcs = new Dictionary<string, float> ();
+    static readonly Dictionary<string, float> loggedRtpcs = new Dictionary<string, float> ();
+    static readonly Dictionary<string, string> switches = new Dictionary<string, string> ();
+    static uint nextPlayingId;
+
+    internal static void Reset ()
+    {
+        banks.Clear ();
+        events.Clear ();
+        rtpcs.Clear ();
+        loggedRtpcs.Clear ();
+        switches.Clear ();
+        nextPlayingId = 0;
+    }
+
+    static string Name (GameObject go) { return go != null ? go.name : "global"; }
+
+    public static AKRESULT LoadBank (string name, out uint bankID)
+    {
+        bankID = (uint)name.GetHashCode ();
+        banks.Add (name);
+        Debug.Log ("Wwise: LoadBank " + name);
+        return AKRESULT.AK_Success;
+    }
+
+    // The playing id, or 0 when no bank is loaded (the event is unknown then).
+    public static uint PostEvent (string eventName, GameObject gameObject)
+    {
+        if (banks.Count == 0) {
+            Debug.LogError ("Wwise: PostEvent " + eventName + " failed: no sound bank loaded");
+            return 0;
+        }
+        events [eventName] = "Playing";
+        uint id = ++nextPlayingId;
+        Debug.Log ("Wwise: PostEvent " + eventName + " on " + Name (gameObject) + " (playing id " + id + ")");
+        return id;
+    }
+
+    public static AKRESULT ExecuteActionOnEvent (string eventName, AkActionOnEventType actionType, GameObject gameObject, int transitionDuration, AkCurveInterpolation fadeCurve)
+    {
+        Debug.Log ("Wwise: " + actionType.ToString ().Replace ("AkActionOnEventType_", "") + " " + eventName + " on " + Name (gameObject) + " over " + transitionDuration + " ms");
+        if (!events.ContainsKey (eventName)) return AKRESULT.AK_Success;
+        if (actionType == AkActionOnEventType.AkActionOnEventType_Stop) events [eventName] = "Stopped";
+        else if (actionType == AkActionOnEventType.AkActionOnEventType_Pause) events [eventName] = "Paused";
+        else if (actionType == AkActionOnEventType.AkActionOnEventType_Resume && events [eventName] == "Paused") events [eventName] = "Playing";
+        return AKRESULT.AK_Success;
+    }
+
+    // Set every frame by the engine sound, so logged only when it moves a whole unit from the last logged value.
+    public static AKRESULT SetRTPCValue (string name, float value)
+    {
+        rtpcs [name] = value;
+        if (!loggedRtpcs.TryGetValue (name, out float logged) || Mathf.Abs (value - logged) >= 1f) {
+            loggedRtpcs [name] = value;
+            Debug.Log ("Wwise: SetRTPCValue " + name + " = " + value.ToString ("0.##", System.Globalization.CultureInfo.InvariantCulture));
+        }
+        return AKRESULT.AK_Success;
+    }
+
+    public static AKRESULT SetSwitch (string switchGroup, string switchState, GameObject gameObject)
+    {
+        switches [switchGroup] = switchState;
+        Debug.Log ("Wwise: SetSwitch " + switchGroup + " = " + switchState + " on " + Name (gameObject));
+        return AKRESULT.AK_Success;
+    }
+
+    // Not Wwise API, for the host and the tests: "Playing", "Paused", "Stopped", or null if never posted.
+    public static string EventState (string eventName)
+    {
+        return events.TryGetValue (eventName, out string state) ? state : null;
+    }
+
+    // The last value set for an RTPC (0 if never set).
+    public static float GetRTPCValue (string name)
+    {
+        return rtpcs.TryGetValue (name, out float value) ? value : 0f;
+    }
+}
