@@ -41,7 +41,8 @@ public class CameraListManager : MonoBehaviour
     /// </summary>
     public void MoveCamera(int index, float overTime)
     {
-        if (index == currentCameraIndex)
+        // TruckSpecial's OnDisable also asks while the menu scene is being unloaded, camera gone.
+        if (index == currentCameraIndex || Camera.main == null)
             return;
         currentCameraIndex = index;
 

@@ -74,23 +74,26 @@ namespace UnityEngine
             return a0.x < b1.x && a1.x > b0.x && a0.y < b1.y && a1.y > b0.y && a0.z < b1.z && a1.z > b0.z;
         }
 
-        // One physics step: pairs that begin to overlap get OnTriggerEnter or OnCollisionEnter.
+        // One physics step: pairs that begin to overlap get OnTriggerEnter or OnCollisionEnter. The boxes are
+        // swept along z (the road), so only neighbours there are compared.
         internal static void Step ()
         {
             var cols = Colliders ();
+            cols.Sort ((a, b) => a.box.min.z.CompareTo (b.box.min.z));
             var rigidbodies = new Rigidbody [cols.Count];
             for (int i = 0; i < cols.Count; i++) rigidbodies [i] = cols [i].col.attachedRigidbody;
             var now = new HashSet<(int, int)> ();
             var entered = new List<(Collider, Collider)> ();
             for (int i = 0; i < cols.Count; i++) {
-                for (int j = i + 1; j < cols.Count; j++) {
+                float maxZ = cols [i].box.max.z;
+                for (int j = i + 1; j < cols.Count && cols [j].box.min.z < maxZ; j++) {
                     Collider a = cols [i].col, b = cols [j].col;
                     if (a.m_GameObject == b.m_GameObject) continue;
                     if (rigidbodies [i] != null && rigidbodies [i] == rigidbodies [j]) continue;
                     if (!Overlap (cols [i].box, cols [j].box)) continue;
                     var key = a.m_Id < b.m_Id ? (a.m_Id, b.m_Id) : (b.m_Id, a.m_Id);
                     now.Add (key);
-                    if (!touching.Contains (key)) entered.Add ((a, b));
+                    if (!touching.Contains (key)) entered.Add (a.m_Id < b.m_Id ? (a, b) : (b, a));
                 }
             }
             touching.Clear ();
