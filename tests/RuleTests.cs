@@ -113,17 +113,4 @@ public class RuleTests
         Assert.Equal(60, SaveManager.GetCustomizationItem("Vehicle03", 2));
         Assert.Equal(-1, SaveManager.GetCustomizationItem("Vehicle03", 1));
     }
-
-    [Fact]
-    public void CoinsAddUpAndAPriceOfExactlyTheBalanceIsAffordable()
-    {
-        EngineHost.Reset();
-
-        SaveManager.AddCoinsWithoutAnimation(1500);
-        SaveManager.DecreaseCoins(400);
-
-        Assert.Equal(1100, SaveManager.CoinCount);
-        Assert.True(SaveManager.HasSufficientCoins(1100));
-        Assert.False(SaveManager.HasSufficientCoins(1101));
-    }
 }

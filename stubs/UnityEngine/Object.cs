@@ -47,11 +47,6 @@ namespace UnityEngine
             if (IsNull (obj)) return;
             World.QueueDestroy (obj, t);
         }
-        public static void DestroyImmediate (Object obj)
-        {
-            if (IsNull (obj)) return;
-            World.DestroyNow (obj);
-        }
         public static void DontDestroyOnLoad (Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;

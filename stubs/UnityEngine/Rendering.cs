@@ -61,10 +61,6 @@ namespace UnityEngine
         bool m_Instanced;
         public bool enabled { get; set; } = true;
 
-        public Material sharedMaterial {
-            get { return m_Materials.Length > 0 ? m_Materials [0] : null; }
-            set { m_Materials = new[] { value }; m_Instanced = false; }
-        }
         public Material[] sharedMaterials {
             get { return (Material[])m_Materials.Clone (); }
             set { m_Materials = (Material[])value.Clone (); m_Instanced = false; }
@@ -119,7 +115,6 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         bool m_Playing;
-        public bool isPlaying { get { return m_Playing; } }
         public bool isEmitting { get { return m_Playing; } }
         public void Play () { Play (true); }
         public void Play (bool withChildren)
@@ -150,12 +145,8 @@ namespace UnityEngine
         public float GetFloat (string name) { return floats.TryGetValue (name, out float v) ? v : 0f; }
         public void SetIKPositionWeight (AvatarIKGoal goal, float value) { positionWeights [goal] = Mathf.Clamp01 (value); }
         public void SetIKRotationWeight (AvatarIKGoal goal, float value) { rotationWeights [goal] = Mathf.Clamp01 (value); }
-        public float GetIKPositionWeight (AvatarIKGoal goal) { return positionWeights.TryGetValue (goal, out float v) ? v : 0f; }
-        public float GetIKRotationWeight (AvatarIKGoal goal) { return rotationWeights.TryGetValue (goal, out float v) ? v : 0f; }
         public void SetIKPosition (AvatarIKGoal goal, Vector3 goalPosition) { positions [goal] = goalPosition; }
         public void SetIKRotation (AvatarIKGoal goal, Quaternion goalRotation) { rotations [goal] = goalRotation; }
-        public Vector3 GetIKPosition (AvatarIKGoal goal) { return positions.TryGetValue (goal, out Vector3 v) ? v : Vector3.zero; }
-        public Quaternion GetIKRotation (AvatarIKGoal goal) { return rotations.TryGetValue (goal, out Quaternion v) ? v : Quaternion.identity; }
 
         // Each frame every enabled Animator on an active object sends OnAnimatorIK to its object's scripts.
         internal static void RunIK ()

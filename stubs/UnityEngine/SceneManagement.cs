@@ -13,7 +13,6 @@ namespace UnityEngine
         internal bool m_Done;
         public bool isDone { get { return m_Done; } }
         public float progress { get { return m_Progress; } }
-        public bool allowSceneActivation { get; set; } = true;
     }
 }
 

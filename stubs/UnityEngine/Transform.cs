@@ -115,7 +115,6 @@ namespace UnityEngine
             get { return new Vector2 (m_LocalPosition.x, m_LocalPosition.y); }
             set { m_LocalPosition = new Vector3 (value.x, value.y, m_LocalPosition.z); }
         }
-        public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
         // The anchors here always sit together, so the size is the size delta.
         public void SetSizeWithCurrentAnchors (Axis axis, float size)
         {

@@ -338,7 +338,6 @@ namespace UnityEngine
         {
             if (pendingOperation != null) {
                 AsyncOperation op = pendingOperation;
-                if (!op.allowSceneActivation) { op.m_Progress = 0.9f; return; }
                 pendingOperation = null;
                 LoadSceneNow (op.m_Scene);
                 op.m_Progress = 1f;

@@ -84,16 +84,4 @@ public static class AkSoundEngine
         Debug.Log ("Wwise: SetSwitch " + switchGroup + " = " + switchState + " on " + Name (gameObject));
         return AKRESULT.AK_Success;
     }
-
-    // Not Wwise API, for the host and the tests: "Playing", "Paused", "Stopped", or null if never posted.
-    public static string EventState (string eventName)
-    {
-        return events.TryGetValue (eventName, out string state) ? state : null;
-    }
-
-    // The last value set for an RTPC (0 if never set).
-    public static float GetRTPCValue (string name)
-    {
-        return rtpcs.TryGetValue (name, out float value) ? value : 0f;
-    }
 }
