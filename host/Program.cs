@@ -96,7 +96,7 @@ public static class Program
         return true;
     }
 
-    // Whether PATH is active, then each Text at or under it with its path below PATH.
+    // Whether the object at the path is active, then each Text at or under it, by its path below it.
     static void Show (string path)
     {
         GameObject target = EngineHost.FindAny (path);

@@ -20,7 +20,7 @@ public class AudioMaster : MonoBehaviour
     }
 
     /// <summary>
-    /// Stops the event, fading out over FADEOUT seconds.
+    /// Stops the event, fading out over the given seconds.
     /// </summary>
     public void StopEvent(string eventName, int fadeout)
     {
@@ -28,7 +28,7 @@ public class AudioMaster : MonoBehaviour
     }
 
     /// <summary>
-    /// Pauses the event, fading out over FADEOUT seconds.
+    /// Pauses the event, fading out over the given seconds.
     /// </summary>
     public void PauseEvent(string eventName, int fadeout)
     {

@@ -1,10 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The main menu's camera work. Inspector: cameraPositions (spots Camera.main moves to: 0 the
-/// main view, 1 the paint and truck view, 3 the rim view), secondCameras (index 2 is the
-/// character-view camera of the profile menu; other entries may stay empty). The vehicle stand's
-/// Vehicle3DListChanger is found in the scene.
+/// The main menu's camera work: moves the main camera between its positions and turns the second
+/// cameras on and off.
 /// </summary>
 public class CameraListManager : MonoBehaviour
 {
@@ -36,7 +34,7 @@ public class CameraListManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Moves the main camera to position INDEX over the given seconds. Asking for the position it
+    /// Moves the main camera to the position of the given index over the given seconds. Asking for the position it
     /// is already at does nothing; set CurrentCameraIndex to -1 first to force the move.
     /// </summary>
     public void MoveCamera(int index, float overTime)

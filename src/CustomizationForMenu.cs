@@ -69,7 +69,7 @@ public class CustomizationForMenu : Customization
     private void Start()
     {
         // Every instance subscribing to OnConfirmationClicked receives every confirmation, so
-        // menuType 4 (2 is EngineCustomization's) and clickedCustID decide whether this one acts.
+        // menuType 2 and clickedCustID decide whether this one acts.
         PopUpMenu.instance.OnConfirmationClicked += IncreaseCustomizationLevel;
         InitializeCustomization(GameManager.GetCarIndex());
     }
@@ -78,12 +78,12 @@ public class CustomizationForMenu : Customization
     {
         SoundManagerWwise.instance.PlayEvent(SoundManagerWwise.button_press);
         clickedCustID = custID;
-        PopUpMenu.instance.BuyAction(customizationTypes[custID].CustPrice, customizationTypes[custID].CustDescription, 4);
+        PopUpMenu.instance.BuyAction(customizationTypes[custID].CustPrice, customizationTypes[custID].CustDescription, 2);
     }
 
     public void IncreaseCustomizationLevel(int menuType)
     {
-        if (menuType == 4)
+        if (menuType == 2)
         {
             if (clickedCustID >= 0)
             {

@@ -3,16 +3,11 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// Brings in the remote settings, once per run: it sits in the menu scene and is kept across
-/// scenes (later copies remove themselves); should Instance be used before, it makes itself.
-/// It Inits the converter, reads the settings JSON (a GarnorexData) from the file named by the
-/// environment variable GARNOREX_SETTINGS, which stands in for the settings server (no variable
-/// or no file: the default GarnorexData), converts it and raises OnJSONDataChange.
+/// Brings in the remote settings once per run and keeps them across scenes; the settings file
+/// named by GARNOREX_SETTINGS stands in for the settings server.
 /// </summary>
 public class GarnorexJSONReader : MonoBehaviour
 {
-    public const string SettingsVariable = "GARNOREX_SETTINGS";
-
     private static GarnorexJSONReader instance;
 
     private GarnorexDataConverter garnorexDataConverter;
@@ -53,7 +48,7 @@ public class GarnorexJSONReader : MonoBehaviour
     private void ReadData()
     {
         GarnorexData data = new GarnorexData();
-        string path = Environment.GetEnvironmentVariable(SettingsVariable);
+        string path = Environment.GetEnvironmentVariable("GARNOREX_SETTINGS");
         if (!string.IsNullOrEmpty(path) && File.Exists(path))
         {
             Debug.Log("GarnorexJSONReader: settings from " + path);

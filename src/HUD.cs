@@ -1,13 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The race HUD: the object "HudMenu" under the MenuManager. The panels register themselves here
-/// in their Start; ShowPanelsOfMode turns on only those of the current mode, so the others never
-/// start. Children the HUD reads: AutoBrakeWarning (hidden until an auto-brake), and anywhere
-/// below it the panels: ScorePanel, ComboPanel, NitroScorePanel, HighSpeedPanel, WrongWayPanel
-/// (all modes), RemainingTimePanel (TimeAttack), DistanceWithThiefPanel, HealthBarPanel,
-/// LifeCountPanel (PoliceChase). Also under HudMenu but not read here: the pause button, the
-/// nitro button (SpeedBoost), HornFlasherButton (HornFlasher) and the speedometer.
+/// The race HUD: the panels register themselves here, and only those of the current mode are
+/// shown.
 /// </summary>
 public class HUD : MonoBehaviour
 {
@@ -42,7 +37,7 @@ public class HUD : MonoBehaviour
     }
 
     /// <summary>
-    /// Turns on the panels of MODE and off the panels of the other modes.
+    /// Turns on the panels of the given mode and off the panels of the other modes.
     /// </summary>
     public void ShowPanelsOfMode(GameManager.GameMode mode)
     {

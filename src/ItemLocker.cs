@@ -2,8 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The lock overlay of a vehicle or level and its price. Inspector: lockItem (the overlay object),
-/// coinsToUnlockText (the price text, may be under the overlay).
+/// The lock overlay of a vehicle or level and its price.
 /// </summary>
 public class ItemLocker : MonoBehaviour
 {

@@ -1,9 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// One level entry of the level list (children of LevelScreenMenu/LevelList). The object's name is
-/// the scene that races it ("Level1", "Level2"). Inspector: levelImageSprite, levelName (a
-/// localization term), levelPrice, experienceUnlockLevel.
+/// One level entry of the level list: its name, picture, price and the experience level that
+/// unlocks it. The object's name is the scene that races it.
 /// </summary>
 public class Level : MonoBehaviour
 {

@@ -3,16 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Runs the road of a level scene. The player stays near z 0: while playing, every child of the
-/// map moves back by the player's speed (scaled by GameManager.speedDecreaserRatio, as traffic
-/// is), the road pieces wrap round to the front, traffic left far behind or ahead goes back to
-/// its pool, and TotalDistance grows (metres, the speed being km/h). The steer moves the player
-/// sideways between the road barriers, except toward a locked side.
-/// Inspector: mapRoot (parent of the road pieces, traffic, pick-ups), roadPieces (children of
-/// mapRoot laid end to end along z, each roadPieceLength long), leftBarrier and rightBarrier
-/// (the road's edges; their x is what counts, keep them outside mapRoot), barrierMargin (how near the player's centre may
-/// come to a barrier), steerToSideSpeed (sideways units per second per unit of steer).
-/// The scene also needs a GamePlayController (traffic and the police chase's fleeing car).
+/// Runs the road of a level scene: the player stays near z 0 while the map moves back by its speed,
+/// the road pieces wrap round to the front, far traffic goes back to its pool and the distance
+/// grows. The steer moves the player sideways between the barriers.
 /// </summary>
 public class LevelManager : MonoBehaviour
 {
@@ -151,7 +144,7 @@ public class LevelManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Moves each barrier outward by AMOUNT, giving a wide vehicle the same room as a bike.
+    /// Moves each barrier outward by the given amount, giving a wide vehicle the same room as a bike.
     /// </summary>
     public void EnlargeInitialBarriers(float amount)
     {

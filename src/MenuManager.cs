@@ -4,28 +4,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// One per scene; GameManager finds it again on every load and hands it the game's states.
-///
-/// Main menu scene: the MenuSystem is this object or below it (or anywhere in the scene). Leave
-/// every screen ACTIVE in the layout so that it wakes at load; the menus start by hiding them all
-/// and showing MainMenu (CharacterMenu instead on the first launch). ShowScreen hides the current
-/// screen and shows the next, remembering the way back; GoBack (bind the top bar's BackButton to
-/// it) raises onGoBack and returns; the back button shows only when there is a way back. Bind the
-/// top bar's Experience button to OnEnterCharacterMenu and the character menu's confirm button to
-/// CloseCharacterMenu. Inspector: loadingScreen (GameObject, shown while a scene loads).
-///
-/// Level scenes: children of this object, found by type or name: "HudMenu" (HUD, a direct child:
-/// TruckSpecial reads "HudMenu/HornFlasherButton"), a PauseMenu and a RestartMenu (both ACTIVE in
-/// the layout, they wake at load and are hidden here). Inspector: crashScreen (GameObject shown
-/// for the two seconds after a crash), loadingScreen. Bind: the HUD's pause button to PauseGame,
-/// the pause menu's resume button to ResumeGame, its ContinuePanel's ApproveButton to
-/// ApproveContinue and its decline button to DeclineContinue, and the results screen's buttons
-/// (RestartMenu BottomMenu, inactive in the layout) to RestartRace and GoToMainMenu (also usable
-/// from the pause menu).
-/// A run: 3-2-1 on PauseMenu's count text with time stopped, then Playing and the nitro button is
-/// readied. Pausing stops time and hides the HUD; resuming counts down again. After a crash past
-/// 5000 the continue menu gives continueSeconds to pay CalculatedContinueCoins; running out or
-/// declining ends the run.
+/// One per scene: shows and hides the menu screens, remembering the way back, and runs a race's
+/// 3-2-1, pause, crash, continue offer and results.
 /// </summary>
 public class MenuManager : MonoBehaviour
 {
@@ -62,8 +42,6 @@ public class MenuManager : MonoBehaviour
     private void Awake()
     {
         menuSystem = GetComponentInChildren<MenuSystem>(true);
-        if (menuSystem == null)
-            menuSystem = FindObjectOfType<MenuSystem>();
 
         Transform hudMenu = transform.Find("HudMenu");
         if (hudMenu != null)

@@ -2,8 +2,6 @@ using UnityEngine;
 
 /// <summary>
 /// Sits on the menu canvas and holds its screens; the screens find it with GetComponentInParent.
-/// Inspector (private fields): mainMenu, characterMenu, gameModeMenu, levelScreenMenu,
-/// visualCustomizationMenu, dailyBonusMenu (MenuScreen) and popUpMenu (PopUpMenu).
 /// </summary>
 public class MenuSystem : MonoBehaviour
 {

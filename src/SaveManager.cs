@@ -231,7 +231,7 @@ public static class SaveManager
     /// <summary>
     /// The one-off bonuses besides the daily one.
     /// </summary>
-    public static readonly string[] AvailableBonusses = { "RateUs", "UpdateReward" };
+    public static readonly string[] AvailableBonusses = { "RateUs" };
 
     public static bool GetBonusAvailability(string bonus)
     {

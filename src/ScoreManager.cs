@@ -1,16 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The run's score (one in each level scene). Near misses (GameManager.OnCloseCall) give
-/// close-call points, growing with the combo (misses less than comboTime apart), show the combo
-/// panel from the second one and the close-call effect on that side. Nitro (OnPowerUpClicked 2
-/// and 3) is timed on the NitroScorePanel. While playing, a speed of highSpeedLimit or more is a
-/// high-speed streak and, in TwoWay, riding left of the centre line is a wrong-way streak; each is
-/// timed on its panel and its length added when it ends. The total score is the distance plus
-/// closeCallPoints per close-call point plus secondPoints per second of streaks and nitro, shown
-/// on the ScorePanel.
-/// Inspector: closeCallEffect (a CloseCallAnim prefab: a RectTransform with an Image and a child
-/// Text; it is spawned under the HUD, closeCallEffectOffset left or right of its centre).
+/// The run's score: close calls and their combo, nitro, high-speed and wrong-way streaks, timed
+/// on their panels and added to the distance on the ScorePanel.
 /// </summary>
 public class ScoreManager : MonoBehaviour
 {
@@ -76,8 +68,9 @@ public class ScoreManager : MonoBehaviour
 
         if (HUD.WrongWayPanel != null && GameManager.gameMode == GameManager.GameMode.TwoWay)
         {
-            // Lanes left of x 0 carry the oncoming traffic.
-            bool wrongWay = GameManager.Player.transform.position.x < 0;
+            // Lanes left of x 0 carry the oncoming traffic; the bike starts on the centre line and
+            // rides them once it is nearer their first lane (x -1.8) than the line.
+            bool wrongWay = GameManager.Player.transform.position.x < -0.9f;
             if (wrongWay && !HUD.WrongWayPanel.WrongWayActive)
                 HUD.WrongWayPanel.ActivateWrongWayPanel();
             else if (!wrongWay && HUD.WrongWayPanel.WrongWayActive)

@@ -49,7 +49,7 @@ public class VehicleCameraControllerClass : MonoBehaviour
     }
 
     /// <summary>
-    /// Turns on camera INDEX (wrapping past the last) and turns the others off.
+    /// Turns on the camera of the given index (wrapping past the last) and turns the others off.
     /// </summary>
     public void ChangeCamera(int index)
     {

@@ -61,7 +61,7 @@ public static class Harness
         PlayerPrefs.Save ();
     }
 
-    // What the game prints (Debug.Log lines) while ACTION runs.
+    // What the game prints (Debug.Log lines) while the action runs.
     public static string Output (Action action)
     {
         TextWriter console = Console.Out;

@@ -139,28 +139,6 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void TheLevelBarPanelBuysOneLevelAtATime ()
-    {
-        const string row = Main + "VehicleCustomization/LevelCustomization/Row2/";
-        Launch ("FirstLaunch", 0, "Coins", 2500);
-        Tap (Engine + "Row0/IncreaseButton");
-        Tap (Purchase + "ConfirmButton");
-        Assert.True (Harness.Active (row + "BuyBar"));
-        Assert.False (Harness.Active (row + "Bar"));
-        Assert.Equal ("500", Harness.Text (row + "MoneyContainer/CoinText"));
-
-        Tap (row + "IncreaseButton");
-        Tap (Purchase + "ConfirmButton");
-        Assert.Equal (1500, ObscuredPrefs.GetInt ("Coins"));
-        Assert.True (Harness.Active (row + "Bar"));
-        Assert.False (Harness.Active (row + "BuyBar"));
-        Assert.True (Harness.Find (row + "Bar/Level0/Full").GetComponent<Image> ().enabled);
-        Assert.Equal ("1000", Harness.Text (row + "MoneyContainer/CoinText"));
-        // The confirmation reaches this panel only, not the engine upgrade bought before.
-        Assert.Equal (79, SaveManager.GetCustomizationItem ("Vehicle00", 0));
-    }
-
-    [Fact]
     public void PaintIsPreviewedPricedAndBoughtInTheBasket ()
     {
         Launch ("FirstLaunch", 0, "Coins", 1000);

@@ -20,7 +20,7 @@ public class RaceTests : IDisposable
         File.Delete (prefs);
     }
 
-    // A returning player (past the first launch, with these saved values) starts MODE on the first
+    // A returning player (past the first launch, with these saved values) starts the mode on the first
     // level from the menu's buttons; returns when the 3-2-1 is over.
     void StartRace (string modeToggle, params object[] save)
     {
@@ -61,8 +61,8 @@ public class RaceTests : IDisposable
 
     static int Score { get { return int.Parse (Harness.Text (Hud + "ScorePanel/ScoreText")); } }
 
-    // Rides for SECONDS with the throttle at THROTTLE, each frame steering toward the lane that
-    // DRIVER picks (a lane index, or -1 to hold the line), until DONE is true.
+    // Rides for the given seconds and throttle, each frame steering toward the lane that the
+    // driver picks (a lane index, or -1 to hold the line), until done is true.
     static void Ride (float seconds, float throttle, Func<int> driver = null, Func<bool> done = null)
     {
         EngineHost.SetAxis ("Vertical", throttle);
@@ -96,7 +96,7 @@ public class RaceTests : IDisposable
         return best;
     }
 
-    // The nearest traffic car ahead of the bike (within RANGE), or null.
+    // The nearest traffic car ahead of the bike (within the range), or null.
     static TrafficCar CarAhead (float range, Func<TrafficCar, bool> filter = null)
     {
         TrafficCar nearest = null;
@@ -317,7 +317,10 @@ public class RaceTests : IDisposable
     public void HighSpeedAndWrongWayStreaksAreTimedAndPaid ()
     {
         StartRace ("TwoWayToggle");
-        Ride (30, 1, () => 2, () => Speed >= 100);
+        // Straight on from the start, on the centre line: not wrong way.
+        Ride (30, 1, null, () => Speed >= 100);
+        Assert.False (GameManager.MenuManager.HUD.WrongWayPanel.WrongWayActive);
+        Assert.Equal (0, GameManager.ScoreManager.WrongWayDuration);
         Ride (2, 1, () => 2);
         Assert.True (Harness.Active (Hud + "HighSpeedPanel"));
         Assert.True (float.Parse (Harness.Text (Hud + "HighSpeedPanel/HighSpeedText")) > 0);
@@ -483,7 +486,7 @@ public class RaceTests : IDisposable
             ""IntegerValues"": [ { ""UnitValue"": 9 }, { ""UnitValue"": 0 }, { ""UnitValue"": 40 }, { ""UnitValue"": 30 }, { ""UnitValue"": 0 } ],
             ""BoolValues"": [ { ""UnitValue"": true }, { ""UnitValue"": false }, { ""UnitValue"": false }, { ""UnitValue"": false } ],
             ""StringValues"": [ { ""UnitValue"": """" } ] }");
-        Environment.SetEnvironmentVariable (GarnorexJSONReader.SettingsVariable, settings);
+        Environment.SetEnvironmentVariable ("GARNOREX_SETTINGS", settings);
         try {
             StartRace ("OneWayToggle");
             Assert.Equal (9, SaveManager.GetJSONVersion ());
@@ -495,7 +498,7 @@ public class RaceTests : IDisposable
             Assert.True (GameManager.LevelManager.TotalDistance < 2000);
             Assert.Contains ("ShowInterstitialAd(22)", output);
         } finally {
-            Environment.SetEnvironmentVariable (GarnorexJSONReader.SettingsVariable, null);
+            Environment.SetEnvironmentVariable ("GARNOREX_SETTINGS", null);
             File.Delete (settings);
         }
     }

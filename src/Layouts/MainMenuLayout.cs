@@ -95,18 +95,6 @@ public static class MainMenuLayout
             K.Button (row, "IncreaseButton", () => engine.OnIncreaseCustomizationClick (id));
             K.Text (row, "IncreaseButton/MoneyContainer/CoinText");
         }
-
-        // The same upgrades as level bars, bought a level at a time.
-        var levels = K.Add<CustomizationForMenu> (screen, "VehicleCustomization/LevelCustomization");
-        for (int i = 0; i < 4; i++) {
-            int id = i;
-            GameObject row = LevelRow (levels.gameObject, id);
-            K.Child (row, "BuyBar");
-            K.Button (row, "IncreaseButton", () => levels.OnIncreaseCustomizationClick (id));
-            K.Image (row, "IncreaseButton/Image-Mask/Icon");
-            K.Text (row, "MoneyContainer/CoinText");
-        }
-        K.Button (levels.gameObject, "BackButton", levels.GoBackForCameraChange);
         return screen.AddComponent<MenuScreen> ();
     }
 
@@ -121,20 +109,6 @@ public static class MainMenuLayout
         K.Text (type.gameObject, "IndicatorText");
         K.Image (type.gameObject, "CheckedImage");
         return type.gameObject;
-    }
-
-    // A row drawn as level bars: Bar's first children are the levels 0..5.
-    static GameObject LevelRow (GameObject panel, int id)
-    {
-        GameObject row = Row (panel, id);
-        for (int level = 0; level <= 5; level++) {
-            var bar = K.Add<BarClass> (row, "Bar/Level" + level).gameObject;
-            K.Image (bar, "Potential");
-            K.Image (bar, "Full");
-        }
-        K.Image (row, "Bar/BarFill");
-        K.Image (row, "Bar/BarPotential");
-        return row;
     }
 
     static MenuScreen VisualCustomizationMenu (GameObject canvas)
@@ -190,11 +164,6 @@ public static class MainMenuLayout
 
         Level (screen, "Level1", "Highway", 0, 0);
         Level (screen, "Level2", "Desert", 2000, 2);
-
-        // The chosen vehicle's upgrade levels, drawn only.
-        var stats = K.Add<CustomizationForMenuVisuals> (screen, "VehicleStats");
-        for (int i = 0; i < 4; i++)
-            K.Child (LevelRow (stats.gameObject, i), "IncreaseButton");
         return screen.AddComponent<MenuScreen> ();
     }
 

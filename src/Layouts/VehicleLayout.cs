@@ -4,7 +4,7 @@ using UnityEngine;
 public static class VehicleLayout
 {
     // Vehicle ids (CustomizationForGame.carIndex, rows of the upgrade tables); 11 is the wide one,
-    // which CustomizationForMenu also shows from camera position 1.
+    // the truck that TruckSpecial shows from camera position 1.
     public static readonly int[] Ids = { 0, 1, 11 };
 
     // GameManager.vehicleListSize: PlayerControl loads VehicleNN for any saved id below it.

@@ -17,7 +17,7 @@ public static class GarnorexAds
     }
 
     /// <summary>
-    /// RATE is the percentage chance the caller gives an interstitial to appear.
+    /// The rate is the percentage chance the caller gives an interstitial to appear.
     /// </summary>
     public static void ShowInterstitialAd(int rate)
     {

@@ -6,7 +6,7 @@ using UnityEngine;
 public static class GarnorexNotifications
 {
     /// <summary>
-    /// DELAY is passed on as the caller gives it.
+    /// The delay is passed on as the caller gives it.
     /// </summary>
     public static void PushNotification(string message, int delay)
     {

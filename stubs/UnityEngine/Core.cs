@@ -18,7 +18,7 @@ namespace UnityEngine
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : m_DeltaTime; } }
         public static float unscaledDeltaTime { get { return m_UnscaledDeltaTime; } }
         public static float fixedTime { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get { return 0.02f; } }
         public static int frameCount { get; internal set; }
         public static float timeScale {
             get { return m_TimeScale; }
@@ -32,7 +32,6 @@ namespace UnityEngine
         {
             m_Time = m_UnscaledTime = m_DeltaTime = m_UnscaledDeltaTime = 0f;
             fixedTime = 0f;
-            fixedDeltaTime = 0.02f;
             frameCount = 0;
             m_TimeScale = 1f;
             inFixedStep = false;
@@ -50,12 +49,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        LeftShift = 304, RightShift = 303, LeftControl = 306, RightControl = 305,
-        Mouse0 = 323, Mouse1, Mouse2
+        F = 102, G, H
     }
 
     public static class Input
@@ -201,7 +195,7 @@ namespace UnityEngine
         static LayerMask ()
         {
             names [0] = "Default"; names [1] = "TransparentFX"; names [2] = "Ignore Raycast"; names [4] = "Water"; names [5] = "UI";
-            names [8] = "Player"; names [9] = "Powerup"; names [10] = "Traffic";
+            names [8] = "Player"; names [9] = "Powerup";
         }
         int m_Mask;
         public int value { get { return m_Mask; } set { m_Mask = value; } }

@@ -95,14 +95,14 @@ namespace UnityEngine
         public static void PointerDown (string path)
         {
             GameObject go = Require (path);
-            var data = new PointerEventData (EventSystem.current);
+            var data = new PointerEventData ();
             foreach (IPointerDownHandler handler in go.GetComponents<IPointerDownHandler> ()) Dispatch (() => handler.OnPointerDown (data));
         }
 
         public static void PointerUp (string path)
         {
             GameObject go = Require (path);
-            var data = new PointerEventData (EventSystem.current);
+            var data = new PointerEventData ();
             foreach (IPointerUpHandler handler in go.GetComponents<IPointerUpHandler> ()) Dispatch (() => handler.OnPointerUp (data));
         }
 

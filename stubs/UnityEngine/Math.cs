@@ -106,10 +106,6 @@ namespace UnityEngine
         public static Vector3 right { get { return new Vector3 (1f, 0f, 0f); } }
         public static Vector3 forward { get { return new Vector3 (0f, 0f, 1f); } }
         public static Vector3 back { get { return new Vector3 (0f, 0f, -1f); } }
-        public float this [int index] {
-            get { return index == 0 ? x : index == 1 ? y : z; }
-            set { if (index == 0) x = value; else if (index == 1) y = value; else z = value; }
-        }
         public float magnitude { get { return Mathf.Sqrt (x * x + y * y + z * z); } }
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
@@ -313,12 +309,12 @@ namespace UnityEngine
             float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
             Vector3 lo = min, hi = max;
             for (int i = 0; i < 3; i++) {
-                float o = ray.origin [i], d = ray.direction [i];
+                float o = Axis (ray.origin, i), d = Axis (ray.direction, i);
                 if (Math.Abs (d) < 1e-9f) {
-                    if (o < lo [i] || o > hi [i]) return false;
+                    if (o < Axis (lo, i) || o > Axis (hi, i)) return false;
                     continue;
                 }
-                float t1 = (lo [i] - o) / d, t2 = (hi [i] - o) / d;
+                float t1 = (Axis (lo, i) - o) / d, t2 = (Axis (hi, i) - o) / d;
                 if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
                 tmin = Math.Max (tmin, t1);
                 tmax = Math.Min (tmax, t2);
@@ -328,6 +324,7 @@ namespace UnityEngine
             distance = Math.Max (tmin, 0f);
             return true;
         }
+        static float Axis (Vector3 v, int i) { return i == 0 ? v.x : i == 1 ? v.y : v.z; }
         public override string ToString () { return string.Format ("Center: {0}, Extents: {1}", m_Center, m_Extents); }
     }
 

@@ -107,7 +107,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return m_Transform; } }
-        public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
         public string tag { get { return m_Tag; } set { m_Tag = value; } }
         public bool activeSelf { get { return m_Active; } }
@@ -185,9 +184,7 @@ namespace UnityEngine
             foreach (Transform child in m_Transform.m_Children)
                 child.m_GameObject.CollectInChildren (type, includeInactive, list);
         }
-        public T GetComponentInParent<T> () { return GetComponentInParent<T> (false); }
         public T GetComponentInParent<T> (bool includeInactive) { return (T)(object)GetComponentInParent (typeof (T), includeInactive); }
-        public Component GetComponentInParent (Type type) { return GetComponentInParent (type, false); }
         public Component GetComponentInParent (Type type, bool includeInactive)
         {
             for (Transform t = m_Transform; t != null; t = t.m_Parent) {
@@ -213,8 +210,6 @@ namespace UnityEngine
 
         public T GetComponent<T> () { return m_GameObject.GetComponent<T> (); }
         public Component GetComponent (Type type) { return m_GameObject.GetComponent (type); }
-        public T[] GetComponents<T> () { return m_GameObject.GetComponents<T> (); }
-        public Component[] GetComponents (Type type) { return m_GameObject.GetComponents (type); }
         public T GetComponentInChildren<T> () { return m_GameObject.GetComponentInChildren<T> (false); }
         public T GetComponentInChildren<T> (bool includeInactive) { return m_GameObject.GetComponentInChildren<T> (includeInactive); }
         public Component GetComponentInChildren (Type type) { return m_GameObject.GetComponentInChildren (type, false); }
@@ -224,8 +219,6 @@ namespace UnityEngine
         public Component[] GetComponentsInChildren (Type type) { return m_GameObject.GetComponentsInChildren (type, false); }
         public Component[] GetComponentsInChildren (Type type, bool includeInactive) { return m_GameObject.GetComponentsInChildren (type, includeInactive); }
         public T GetComponentInParent<T> () { return m_GameObject.GetComponentInParent<T> (false); }
-        public T GetComponentInParent<T> (bool includeInactive) { return m_GameObject.GetComponentInParent<T> (includeInactive); }
-        public Component GetComponentInParent (Type type) { return m_GameObject.GetComponentInParent (type, false); }
     }
 
     public class Behaviour : Component

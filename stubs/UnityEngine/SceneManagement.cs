@@ -9,16 +9,14 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal string m_Scene;
-        internal float m_Progress;
         internal bool m_Done;
         public bool isDone { get { return m_Done; } }
-        public float progress { get { return m_Progress; } }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {

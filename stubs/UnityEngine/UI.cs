@@ -43,8 +43,7 @@ namespace UnityEngine.UI
     public class Button : Selectable
     {
         public class ButtonClickedEvent : UnityEvent { }
-        ButtonClickedEvent m_OnClick = new ButtonClickedEvent ();
-        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent ();
     }
 
     public class Mask : Behaviour { }
@@ -77,19 +76,8 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-    public class EventSystem : Behaviour
+    public class PointerEventData
     {
-        public static EventSystem current { get; set; }
-    }
-
-    public abstract class BaseEventData
-    {
-        protected BaseEventData (EventSystem eventSystem) { }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData (EventSystem eventSystem) : base (eventSystem) { }
     }
 
     public interface IEventSystemHandler { }

@@ -340,7 +340,6 @@ namespace UnityEngine
                 AsyncOperation op = pendingOperation;
                 pendingOperation = null;
                 LoadSceneNow (op.m_Scene);
-                op.m_Progress = 1f;
                 op.m_Done = true;
             }
         }

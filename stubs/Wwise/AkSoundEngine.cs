@@ -1,16 +1,14 @@
-// Stands in for the Wwise sound engine's Unity API (AkSoundEngine): no audio; it keeps the loaded banks,
-// which events play, are paused or stopped, the RTPC values and switches, and logs each call (an RTPC when
-// it has moved a whole unit).
+// Stands in for the Wwise sound engine's Unity API (AkSoundEngine): no audio; it keeps the loaded banks
+// and logs each call (an RTPC when it has moved a whole unit).
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum AKRESULT { AK_Success = 1, AK_Fail = 2 }
+public enum AKRESULT { AK_Success = 1 }
 
 public enum AkActionOnEventType
 {
     AkActionOnEventType_Stop = 0,
-    AkActionOnEventType_Pause = 1,
-    AkActionOnEventType_Resume = 2
+    AkActionOnEventType_Pause = 1
 }
 
 public enum AkCurveInterpolation { AkCurveInterpolation_Linear = 4 }
@@ -18,19 +16,13 @@ public enum AkCurveInterpolation { AkCurveInterpolation_Linear = 4 }
 public static class AkSoundEngine
 {
     static readonly HashSet<string> banks = new HashSet<string> ();
-    static readonly Dictionary<string, string> events = new Dictionary<string, string> ();
-    static readonly Dictionary<string, float> rtpcs = new Dictionary<string, float> ();
     static readonly Dictionary<string, float> loggedRtpcs = new Dictionary<string, float> ();
-    static readonly Dictionary<string, string> switches = new Dictionary<string, string> ();
     static uint nextPlayingId;
 
     internal static void Reset ()
     {
         banks.Clear ();
-        events.Clear ();
-        rtpcs.Clear ();
         loggedRtpcs.Clear ();
-        switches.Clear ();
         nextPlayingId = 0;
     }
 
@@ -51,7 +43,6 @@ public static class AkSoundEngine
             Debug.LogError ("Wwise: PostEvent " + eventName + " failed: no sound bank loaded");
             return 0;
         }
-        events [eventName] = "Playing";
         uint id = ++nextPlayingId;
         Debug.Log ("Wwise: PostEvent " + eventName + " on " + Name (gameObject) + " (playing id " + id + ")");
         return id;
@@ -60,17 +51,12 @@ public static class AkSoundEngine
     public static AKRESULT ExecuteActionOnEvent (string eventName, AkActionOnEventType actionType, GameObject gameObject, int transitionDuration, AkCurveInterpolation fadeCurve)
     {
         Debug.Log ("Wwise: " + actionType.ToString ().Replace ("AkActionOnEventType_", "") + " " + eventName + " on " + Name (gameObject) + " over " + transitionDuration + " ms");
-        if (!events.ContainsKey (eventName)) return AKRESULT.AK_Success;
-        if (actionType == AkActionOnEventType.AkActionOnEventType_Stop) events [eventName] = "Stopped";
-        else if (actionType == AkActionOnEventType.AkActionOnEventType_Pause) events [eventName] = "Paused";
-        else if (actionType == AkActionOnEventType.AkActionOnEventType_Resume && events [eventName] == "Paused") events [eventName] = "Playing";
         return AKRESULT.AK_Success;
     }
 
     // Set every frame by the engine sound, so logged only when it moves a whole unit from the last logged value.
     public static AKRESULT SetRTPCValue (string name, float value)
     {
-        rtpcs [name] = value;
         if (!loggedRtpcs.TryGetValue (name, out float logged) || Mathf.Abs (value - logged) >= 1f) {
             loggedRtpcs [name] = value;
             Debug.Log ("Wwise: SetRTPCValue " + name + " = " + value.ToString ("0.##", System.Globalization.CultureInfo.InvariantCulture));
@@ -80,7 +66,6 @@ public static class AkSoundEngine
 
     public static AKRESULT SetSwitch (string switchGroup, string switchState, GameObject gameObject)
     {
-        switches [switchGroup] = switchState;
         Debug.Log ("Wwise: SetSwitch " + switchGroup + " = " + switchState + " on " + Name (gameObject));
         return AKRESULT.AK_Success;
     }
