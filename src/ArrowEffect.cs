@@ -16,6 +16,7 @@ public class ArrowEffect : MonoBehaviour {
         initialPosition = new Vector3(0, 2f, 0);
         endPosition = initialPosition;
         endPosition.y += 0.5f;
+        StopCoroutine("ArrowPong");
         StartCoroutine("ArrowPong");
     }
 

@@ -95,6 +95,7 @@ public class CustomizationForMenu : Customization
                 SaveManager.SaveCustomizationItem("Vehicle" + string.Format("{0:D2}", curVehicleIndex), clickedCustID,
                     custLevels[clickedCustID]);
                 IncreaseCustomizationLevelVisuals(clickedCustID);
+                clickedCustID = -1;
             }
             else Debug.Log("Clicked Cust ID Error");
         }
@@ -157,7 +158,7 @@ public class CustomizationForMenu : Customization
             var bars = t.transform.Find("Bar").GetComponentsInChildren<BarClass>();
             // A negative level means nothing bought yet: the bar group is hidden and the buy bar
             // shown.
-            if (custLevels[t.custID] < 0 && bars != null && bars.Length >= 0)
+            if (custLevels[t.custID] < 0 && bars != null && bars.Length > 0)
             {
                 bars[0].transform.parent.gameObject.SetActive(false);
                 t.transform.Find("BuyBar").gameObject.SetActive(true);
@@ -212,6 +213,11 @@ public class CustomizationForMenu : Customization
                 img.GetComponent<Image>().color = new Color32(255, 255, 255, 120);
             }
         }
-        else customType.IncreaseButton.GetComponent<Button>().interactable = true;
+        else
+        {
+            customType.IncreaseButton.GetComponent<Button>().interactable = true;
+            foreach (var img in customType.IncreaseButton.transform.Find("Image-Mask").GetComponentsInChildren<Image>())
+                img.color = new Color32(255, 255, 255, 255);
+        }
     }
 }

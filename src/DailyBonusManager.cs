@@ -31,8 +31,10 @@ public class DailyBonusManager : MonoBehaviour
 
         timerText = dailyBonusses[2].transform.Find("DeactiveBonus/RemainingTime").GetComponent<Text>();
 
+        // Checked first: a lapsed streak is reset to day 0 before the cards read the index.
+        bool available = CheckBonusSuitability();
         CreateButtons(SaveManager.GetBonusIndex(), dailyBonusses.Count);
-        ActivateAvailableBonus(CheckBonusSuitability());
+        ActivateAvailableBonus(available);
     }
     private void CreateButtons(int index, int dailyBonusCount)
     {

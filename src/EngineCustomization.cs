@@ -85,23 +85,24 @@ public class EngineCustomization : Customization
             {
                 PopUpMenu.instance.Checkout(customizationTypes[clickedCustID].CustPrice);
                 // Step size is computed from the remaining gap before the level is raised.
-                CalculateIncreaseAmount();
+                CalculateIncreaseAmount(clickedCustID);
 
                 custLevels[clickedCustID] += increaseAmount;
 
                 SaveManager.SaveCustomizationItem("Vehicle" + string.Format("{0:D2}", curVehicleIndex), clickedCustID,
                     custLevels[clickedCustID]);
                 IncreaseCustomizationLevelVisuals(clickedCustID);
+                clickedCustID = -1;
             }
             else Debug.Log("Clicked Cust ID Error");
         }
     }
 
-    private void CalculateIncreaseAmount()
+    private void CalculateIncreaseAmount(int custID)
     {
         // Step rules: a gap of 40 or less closes in one purchase; 41..90 steps by 30; larger gaps
         // step by floor(diff/25)*10, e.g. gap 210 gives 80 and gap 120 gives 40.
-        var diff = customizationMaxValues[curVehicleIndex, clickedCustID] - custLevels[clickedCustID];
+        var diff = customizationMaxValues[curVehicleIndex, custID] - custLevels[custID];
         if (diff <= 40)
             increaseAmount = diff;
         else if (diff <= 90)
@@ -112,9 +113,9 @@ public class EngineCustomization : Customization
 
     public void DecreaseCustomizationLevel(int custID)
     {
-        // The decrease step is recomputed from the current gap, so it need not equal the step of
-        // the last purchase.
-        CalculateIncreaseAmount();
+        // The decrease step is recomputed from this item's current gap, so it need not equal the
+        // step of the last purchase.
+        CalculateIncreaseAmount(custID);
 
         custLevels[custID] -= increaseAmount;
 

@@ -322,12 +322,12 @@ public class GameManager : MonoBehaviour {
 
     private void OnApplicationPause(bool pauseState)
     {
-        // Time is saved only when the app goes into pause. Resuming saves nothing and leaves the
-        // baseline unchanged.
+        // Time is saved only when the app goes into pause. Resuming saves nothing and moves the
+        // baseline to now, so the time in the background is not counted.
         if (pauseState)
         {
             SaveManager.SaveTotalPlayTime(SaveManager.GetTotalPlayTime() + Time.realtimeSinceStartup - totalTime);
-            totalTime = Time.realtimeSinceStartup;
         }
+        totalTime = Time.realtimeSinceStartup;
     }
 }

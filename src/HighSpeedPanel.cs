@@ -108,6 +108,7 @@ public class HighSpeedPanel : MonoBehaviour {
         highSpeedText.color = Color.green;
 
         // Holds the green result for 1 s at the slid-out spot, then eases home.
+        SimpleTween.SimpleTweener.RemoveTween(highSpeedTween);
         highSpeedTween = SimpleTween.SimpleTweener.AddTween<Vector2>(() => { return highSpeedRect.anchoredPosition; }, (x) => { highSpeedRect.anchoredPosition = x; },
             new Vector2(highSpeedPanelLoc.x - highSpeedMovement, highSpeedPanelLoc.y), 1f).OnCompleted(() => {
                 if (this.gameObject.activeInHierarchy)

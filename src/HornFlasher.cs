@@ -22,7 +22,7 @@ public class HornFlasher : Powerup {
 	bool isTruck;
 
 	public float length = 25f;
-	public LayerMask car_mask = 11;
+	public LayerMask car_mask = 1 << 11;
 
 	RaycastHit car_hit;
 	RaycastHit car_hit2;

@@ -18,7 +18,7 @@ public class LoadingEffect : MonoBehaviour
 
     void OnDisable()
     {
-        StopCoroutine("MoveRectTransform");
+        StopAllCoroutines();
         // Resets the bar to the anchor so the next enable starts from zero.
         rectTransform.anchoredPosition = Vector3.zero;
     }

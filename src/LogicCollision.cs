@@ -92,7 +92,7 @@ public class LogicCollision : MonoBehaviour {
 
 			// Çarpışmanın önce kimin tarafından algılanması gerektiğine göre çarpışma seviyeleri
 			else if (trafficCar.TrafficCarCollider.bounds.center.z < trafficCar2.TrafficCarCollider.bounds.center.z) {
-				if (trafficCar.actualSpeed > 0.5f) {
+				if (trafficCar2.actualSpeed > 0.5f) {
 					trafficCar.ChangeSpeed(trafficCar2.actualSpeed - 2);
 					StartCoroutine(TurnOnOffBrakes(trafficCar));
 				}
@@ -108,7 +108,7 @@ public class LogicCollision : MonoBehaviour {
 		else if (collider.tag.Contains("Player")) {
 			// Brakes only when this car is behind the player and faster.
 			if (trafficCar.TrafficCarCollider.bounds.center.z < collider.bounds.center.z && trafficCar.actualSpeed > GameManager.Player.SpeedWithoutEffects) {
-				if (trafficCar.actualSpeed > 0.5f) {
+				if (GameManager.Player.SpeedWithoutEffects > 0.5f) {
 					trafficCar.ChangeSpeed(GameManager.Player.SpeedWithoutEffects - 2);
 					StartCoroutine(TurnOnOffBrakes(trafficCar));
 				}

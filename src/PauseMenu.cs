@@ -40,6 +40,7 @@ public class PauseMenu : MonoBehaviour
 			// The price is only shown when the player can afford it; otherwise the approve button
 			// is hidden.
 			coinText.text = string.Format ("{0:0,0}", calculatedContinueCoins);
+			continueApproveButton.gameObject.SetActive (true);
 		} else {
 			continueApproveButton.gameObject.SetActive (false);
 		}

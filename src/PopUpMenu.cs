@@ -71,7 +71,7 @@ public class PopUpMenu : MenuScreen
         Hide();
         if (GarnorexAnalytics.Instance.LogEarnVirtualCurrency != null)
         {
-            GarnorexAnalytics.Instance.LogEarnVirtualCurrency("Reward", "Update Reward", "Coins", 3000);
+            GarnorexAnalytics.Instance.LogEarnVirtualCurrency("Reward", "Update Reward", "Coins", 3000 * 10);
         }
         // Adds 3000 * 10 = 30000 coins to the saved balance.
         SaveManager.AddCoins(3000 * 10);

@@ -145,7 +145,8 @@ public class RabbitCar : TrafficCar
 
     public void DestroyJobs(int fromWhere)
     {
-        // A positive fromWhere leaves the steering loop running while the car brakes to a stop.
+        // A positive fromWhere (hit from behind, so just ahead of the bike) leaves the steering loop
+        // running: the car keeps the loop's speed ahead of the bike until FlashObject recycles it.
         if (instanceIEnumRMain != null && fromWhere <= 0)
         {
             StopCoroutine(instanceIEnumRMain);
@@ -167,6 +168,7 @@ public class RabbitCar : TrafficCar
         if (instanceIEnumR != null)
         {
             StopCoroutine(instanceIEnumR);
+            playerIsClose = false;
         }
 
         float startTime = Time.time;
@@ -273,6 +275,7 @@ public class RabbitCar : TrafficCar
         if (instanceIEnumR != null)
         {
             StopCoroutine(instanceIEnumR);
+            playerIsClose = false;
         }
 
         // No player-close adjustment while recovering from a crash, so the crash recovery keeps

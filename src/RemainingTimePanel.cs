@@ -30,20 +30,20 @@ public class RemainingTimePanel : MonoBehaviour {
 	/// </summary>
 	public IEnumerator UpdateRemainingTime(){
         
-		yield return new WaitForSeconds(0.25f);
+		yield return new WaitForSecondsRealtime(0.25f);
 
 		while (remainingTimeProgress != null && Time.realtimeSinceStartup < startTime + totalTime - 5f) {
 			// Shows remaining time rounded up. Example: 4.3 s left displays 5.
 			timePassed = (int)((startTime + totalTime) - Time.realtimeSinceStartup) + 1;
 			remainingTimeText.text = timePassed.ToString ();
-			yield return new WaitForSeconds(0.25f);
+			yield return new WaitForSecondsRealtime(0.25f);
 		}
 		// Last 5 seconds tick once per second with a sound.
 		while(remainingTimeProgress != null && Time.realtimeSinceStartup < startTime + totalTime){
 			SoundManagerWwise.instance.PlayEvent(SoundManagerWwise.tick_tock);
 			timePassed = (int)((startTime + totalTime)-Time.realtimeSinceStartup)+1;
 			remainingTimeText.text = timePassed.ToString();
-			yield return new WaitForSeconds(1f);
+			yield return new WaitForSecondsRealtime(1f);
 		}
 		if(remainingTimeText != null){
 			remainingTimeText.text = "0";

@@ -84,10 +84,10 @@ public class RestartMenu : MenuScreen
     {
         GarnorexAds.ShowBannerAd();
         
-        SaveManager.IncreaseLevelEndCount();
         levelNameText.text = GameManager.LevelName;
         if (direction == TransitionDirection.In)
         {
+            SaveManager.IncreaseLevelEndCount();
             float a = 0;
             score = GameManager.ScoreManager.TotalScore;
             float distance = GameManager.LevelManager.TotalDistance;
@@ -245,7 +245,7 @@ public class RestartMenu : MenuScreen
 
         // Stars are only shown in time attack, and they use the score field, which is set only by
         // an In transition.
-        if (GameManager.gameMode == GameManager.GameMode.TimeAttack)
+        if (direction == TransitionDirection.In && GameManager.gameMode == GameManager.GameMode.TimeAttack)
         {
             StarAnimation(score);
         }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class SideChecker : MonoBehaviour 
 {
-	public LayerMask car_mask = 11; 
+	public LayerMask car_mask = 1 << 11; 
 	
 	Transform[] positions;
 

@@ -75,6 +75,8 @@ public class SlowMotion : Powerup {
 							.Ease (SimpleTween.Easing.EaseLinear)
 							.Delay (duration).OnCompleted (() => {
 						SoundManagerWwise.instance.PlayEvent(SoundManagerWwise.slow_motion_to_normal);
+						tweenSpeedMultiplier = null;
+						slowMotionEnabled = false;
 						PowerupManager.OnPowerupCompleted (this);
 					});
 				});

@@ -192,6 +192,7 @@ public class SpeedBoost : Powerup, IPointerDownHandler, IPointerUpHandler {
 			activeCamera.fieldOfView = Mathf.Lerp (startVal, endField, (Time.time - startTime) / overTime);
 			yield return null;
 		}
+		activeCamera.fieldOfView = endField;
 	}
 
 	public override void ApplyPowerup ()

@@ -111,6 +111,7 @@ public class TrafficCar : MonoBehaviour
 
 		instanceIEnum = null;
 		instanceIEnumMovePosition = null;
+		instanceIEnumChangeLaneLock = null;
 
 		ChangeSpeed (initialActualSpeed);
 	}
@@ -291,7 +292,10 @@ public class TrafficCar : MonoBehaviour
 			
 			if (isActiveAndEnabled) {
 				StartCoroutine(instanceIEnum);
-				StartCoroutine(TurnFlashersOn());
+				if (instanceIEnumFlashers != null)
+					StopCoroutine(instanceIEnumFlashers);
+				instanceIEnumFlashers = TurnFlashersOn();
+				StartCoroutine(instanceIEnumFlashers);
 			}
 		}
 	}
@@ -301,6 +305,7 @@ public class TrafficCar : MonoBehaviour
 
 	protected System.Collections.IEnumerator instanceIEnumChangeLaneSignals;
 	protected System.Collections.IEnumerator instanceIEnumChangeLaneLock;
+	private System.Collections.IEnumerator instanceIEnumFlashers;
 
 	public bool ChangeLane (int rightOrLeft) {
 		SideChecker sideChecker = GameManager.instance.SideChecker.Spawn().GetComponent<SideChecker>();
@@ -514,12 +519,12 @@ public class TrafficCar : MonoBehaviour
 		}
 
 		// The first three quarters of the time cover three quarters of the speed drop; from 100 to
-		// 0 the speed reaches about 75 at that point.
+		// 0 the speed reaches 25 at that point.
 		while (Time.time < startTime + overTime*3f/4f) {
 
 			ChangeSpeed( Mathf.Lerp( startValue, 
 			                         (endValue - startValue)*3f/4f + startValue,
-			                         (Time.time-startTime)/overTime));
+			                         (Time.time-startTime)/(overTime*3f/4f)));
 
 			yield return null;
 		}
@@ -535,7 +540,7 @@ public class TrafficCar : MonoBehaviour
 
 			ChangeSpeed (Mathf.Lerp ((endValue - startValue) * 3f/4f + startValue,
 			                         endValue + 0.1f,
-			                         (Time.time - startTime) / overTime) );
+			                         (Time.time - startTime - overTime*3f/4f) / (overTime/4f)) );
 
 			yield return null;
 		}

@@ -245,7 +245,7 @@ public class VehicleCustomization : MonoBehaviour {
         // by half the row to centre it.
         float listSize = buttonCount * (gridLayoutGroup.cellSize.x + gridLayoutGroup.spacing.x) - gridLayoutGroup.spacing.x;
         customizationListContainer.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, listSize + 40);
-        customizationListContainer.anchoredPosition = new Vector2(0, -listSize * 0.5f + 0 * (gridLayoutGroup.cellSize.x + gridLayoutGroup.spacing.x));
+        customizationListContainer.anchoredPosition = new Vector2(-listSize * 0.5f + 0 * (gridLayoutGroup.cellSize.x + gridLayoutGroup.spacing.x), 0);
 
         // String-based start and stop let a rebuild cancel the previous scroll-lock run before
         // starting a new one.

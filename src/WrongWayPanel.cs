@@ -141,6 +141,7 @@ public class WrongWayPanel : MonoBehaviour {
         wrongWayText.color = Color.green;
 
         //Move panel
+        SimpleTween.SimpleTweener.RemoveTween(wrongWayTween);
         wrongWayTween = SimpleTween.SimpleTweener.AddTween<Vector2>(() => { return wrongWayRect.anchoredPosition; }, (x) => { wrongWayRect.anchoredPosition = x; },
             new Vector2(wrongWayPanelLoc.x - wrongWayMovement, wrongWayPanelLoc.y), 1f).OnCompleted(()=> {
 

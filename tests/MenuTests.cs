@@ -144,6 +144,9 @@ public class MenuTests : IDisposable
         Launch ("FirstLaunch", 0, "Coins", 1000);
         Tap (Main + "VisualCustomizationContainer/VisualCustomizationButton");
         Assert.Equal ("300", Harness.Text (Paint + "CustomizationScrollRectangle/CustomizationElementContainer/Item01/CoinTextImageHolder/CostText"));
+        // The row of items is centred: shifted left by half its width.
+        Vector2 row = Harness.Find (Paint + "CustomizationScrollRectangle/CustomizationElementContainer").GetComponent<RectTransform> ().anchoredPosition;
+        Assert.True (row.x < 0 && row.y == 0, "row at " + row);
 
         Tap (Paint + "CustomizationScrollRectangle/CustomizationElementContainer/Item01");
         Assert.Equal ("300", Harness.Text (Paint + "ShoppingCart/Price"));

@@ -317,7 +317,15 @@ public class RaceTests : IDisposable
     public void HighSpeedAndWrongWayStreaksAreTimedAndPaid ()
     {
         StartRace ("TwoWayToggle");
-        // Straight on from the start, on the centre line: not wrong way.
+        // Two dips over the centre line, each left before the panel's 0.5 s slide ends: no time.
+        WrongWayPanel wrongWay = GameManager.MenuManager.HUD.WrongWayPanel;
+        for (int i = 0; i < 2; i++) {
+            Ride (1, 1, () => 0, () => wrongWay.WrongWayActive);
+            Ride (1, 1, () => 3, () => !wrongWay.WrongWayActive);
+            Ride (1, 1);
+        }
+        Assert.Equal (0, GameManager.ScoreManager.WrongWayDuration);
+        // Then straight on, just right of the centre line: not wrong way.
         Ride (30, 1, null, () => Speed >= 100);
         Assert.False (GameManager.MenuManager.HUD.WrongWayPanel.WrongWayActive);
         Assert.Equal (0, GameManager.ScoreManager.WrongWayDuration);
@@ -362,6 +370,11 @@ public class RaceTests : IDisposable
         TrafficCar car = null;
         Ride (30, 1, null, () => (car = CarAhead (40, c => Mathf.Abs (c.transform.position.x) < 2.5f)) != null);
         Assert.NotNull (car);
+        // A car changes lane only when the side checker's ray finds none beside it.
+        SideChecker checker = GameManager.instance.SideChecker.Spawn ().GetComponent<SideChecker> ();
+        checker.transform.position = car.transform.position + new Vector3 (3.8f, 0, 0);
+        Assert.True (checker.AnyCarOnLeft ());
+        checker.gameObject.Recycle ();
         float x = car.transform.position.x;
         string output = Harness.Output (() => Harness.Click (Hud + "HornFlasherButton"));
         Assert.Contains ("Play_Horn", output);
@@ -379,9 +392,13 @@ public class RaceTests : IDisposable
         Assert.InRange (before, 85, 97);
         Ride (60, 1, Chase, () => Harness.Active ("Canvas/CrashScreen"));
         int atCrash = int.Parse (Harness.Text (Hud + "RemainingTimePanel/RemainingtimeText"));
-        // The clock stands while the crash screen hides the HUD, then runs through the 3-2-1: 3.5 s
-        // gone, and the crash costs 5 more.
-        Harness.Wait (5.5f);
+        // The clock stands while the crash screen hides the HUD, then runs and shows through the
+        // 3-2-1: 1.5 s in, 1.5 s gone and the crash's 5.
+        Harness.Wait (3.5f);
+        int counting = int.Parse (Harness.Text (Hud + "RemainingTimePanel/RemainingtimeText"));
+        Assert.InRange (counting, atCrash - 8, atCrash - 6);
+        // 3.5 s gone by the end of the count.
+        Harness.Wait (2);
         int left = int.Parse (Harness.Text (Hud + "RemainingTimePanel/RemainingtimeText"));
         Assert.InRange (left, atCrash - 10, atCrash - 8);
         Harness.Wait (100);
@@ -390,6 +407,28 @@ public class RaceTests : IDisposable
         Harness.Wait (3);
         Assert.True (Harness.Active (Results + "ScoreArea/StarField"));
         Assert.False (Harness.Active (Results + "Money/DoubleCoin/WatchVideoButton"));
+    }
+
+    [Fact]
+    public void ABrakingTrafficCarSlowsSteadilyToAQuarterThenBlinksOut ()
+    {
+        StartRace ("FreeRideToggle");
+        Ride (3, 1);
+        TrafficCar car = CarAhead (1000);
+        float start = car.actualSpeed, lowest = start, drop = 0;
+        car.SlowDownTheTrafficCar (0);
+        EngineHost.SetAxis ("Vertical", -1);
+        // Three quarters of the drop over three quarters of the brake time, then (outside OneWay and
+        // TwoWay) it blinks and goes back to the pool.
+        for (float t = 0; t < 40 && car.gameObject.activeInHierarchy && car.CrashOccured; t += EngineHost.FrameTime) {
+            float speed = car.actualSpeed;
+            EngineHost.Step ();
+            drop = Mathf.Max (drop, speed - car.actualSpeed);
+            lowest = Mathf.Min (lowest, car.actualSpeed);
+        }
+        Assert.False (car.gameObject.activeInHierarchy);
+        Assert.True (drop < 1, "drop " + drop);
+        Assert.InRange (lowest, 0, start / 4);
     }
 
     static RabbitCar Rabbit ()

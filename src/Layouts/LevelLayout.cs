@@ -4,9 +4,9 @@ using UnityEngine.UI;
 // The level scenes, one builder under each Level entry's object name, and the SideChecker prefab.
 public static class LevelLayout
 {
-    // Layer of the traffic colliders that the rays (mask 11: layers 0, 1, 3) see, and of the fleeing
-    // car's own collider, which its forward ray must not see.
-    const int TrafficLayer = 0;
+    // Layer of the traffic colliders that the rays (layer 11) see, and of the fleeing car's own
+    // collider, which its forward ray must not see.
+    const int TrafficLayer = 11;
     const int RabbitLayer = 1;
     const int IgnoreRaycastLayer = 2;
 

@@ -31,6 +31,7 @@ namespace UnityEngine
         public void StopCoroutine (IEnumerator routine) { Coroutines.Stop (this, c => c.m_Routine == routine); }
         public void StopCoroutine (Coroutine routine) { if (routine != null) Coroutines.Stop (this, c => c == routine); }
         public void StopCoroutine (string methodName) { Coroutines.Stop (this, c => c.m_MethodName == methodName); }
+        public void StopAllCoroutines () { Coroutines.StopAll (this); }
     }
 
     public class YieldInstruction { }
