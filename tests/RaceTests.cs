@@ -327,7 +327,7 @@ public class RaceTests : IDisposable
         Assert.Equal (0, GameManager.ScoreManager.WrongWayDuration);
         // Then straight on, just right of the centre line: not wrong way.
         Ride (30, 1, null, () => Speed >= 100);
-        Assert.False (GameManager.MenuManager.HUD.WrongWayPanel.WrongWayActive);
+        Assert.False (wrongWay.WrongWayActive);
         Assert.Equal (0, GameManager.ScoreManager.WrongWayDuration);
         Ride (2, 1, () => 2);
         Assert.True (Harness.Active (Hud + "HighSpeedPanel"));
