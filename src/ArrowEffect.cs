@@ -48,10 +48,9 @@ public class ArrowEffect : MonoBehaviour {
     private IEnumerator LerpIEnumerator(float overTime, Vector3 startValue, Vector3 endValue)
     {
         float startTime = Time.time;
-        Vector3 startVal = startValue;
         while (Time.time < startTime + overTime)
         {
-            transform.localPosition = Vector3.Lerp(startVal, endValue, (Time.time - startTime) / overTime);
+            transform.localPosition = Vector3.Lerp(startValue, endValue, (Time.time - startTime) / overTime);
             yield return null;
         }
         // The end position is snapped to at the end so that frame timing cannot leave the arrow

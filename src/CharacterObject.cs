@@ -37,11 +37,11 @@ public class CharacterObject : MonoBehaviour {
     // Hareketten önce karakter yüklendiğinde bu metot çağrılır
     private void Awake() {
         // Animatör bileşenini al
-        animator = this.GetComponent<Animator>();
+        animator = GetComponent<Animator>();
 
         // Passing false makes every child rigidbody kinematic and disables every child collider,
         // so the rider stays on the animated pose and cannot trigger the crash system.
-        DisableRagdoll(false);
+        SetRagdollActive(false);
 
         characterCamera = GetComponentInChildren<Camera>();
         // The child camera starts disabled so it does not render over the main camera.
@@ -110,7 +110,7 @@ public class CharacterObject : MonoBehaviour {
 	}
 
     // Ragdoll efektini yönetir
-    public void DisableRagdoll(bool active) {
+    public void SetRagdollActive(bool active) {
         // Ragdollun uzuvlarının fiziğini yönet
         var rb = GetComponentsInChildren(typeof(Rigidbody));
         // The Component array is cast per element, which holds because the lookup type matches the

@@ -226,6 +226,6 @@ public class CustomizationForGame : Customization
 
     public VehiclePart GetVehicleWheelListItem(int index)
     {
-        return vehicleWheelOptionList[index].GetComponent<VehiclePart>();
+        return vehicleWheelOptionList[index];
     }
 }

@@ -210,7 +210,7 @@ public class CustomizationForMenu : Customization
             foreach (var img in images)
             {
                 // Dims the button images to alpha 120 once the max level is reached.
-                img.GetComponent<Image>().color = new Color32(255, 255, 255, 120);
+                img.color = new Color32(255, 255, 255, 120);
             }
         }
         else

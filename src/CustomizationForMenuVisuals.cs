@@ -8,7 +8,7 @@ public class CustomizationForMenuVisuals : Customization
 {
     private CustomizationType[] customizationTypes;
 
-    private bool flag;
+    private bool hasBeenEnabled;
 
     /// <summary>
     /// Must stay in step with the table in CustomizationForMenu, as both draw the same bars.
@@ -50,9 +50,9 @@ public class CustomizationForMenuVisuals : Customization
     {
         // Skips the first OnEnable because Start already initialises; later enables redraw for the
         // currently selected vehicle.
-        if (flag)
+        if (hasBeenEnabled)
             InitializeCustomization(GameManager.GetCarIndex());
-        flag = true;
+        hasBeenEnabled = true;
     }
 
     private void Start()

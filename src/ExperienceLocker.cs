@@ -35,14 +35,14 @@ public class ExperienceLocker : MonoBehaviour
     /// </summary>
     public void Lock_UnlockItem()
     {
-        bool trueValue = false;
+        bool unlockedLockState = false;
         // With inversion the lock object becomes visible when unlocked and hidden when locked.
-        bool falseValue = true;
+        bool lockedLockState = true;
 
         // Unlock compares against the displayed level, which can be one above the stored level.
         if (requiredLevel <= GameManager.instance.ExperienceHolder.GetExperienceLevel())
         {
-            lockGameObject.SetActive(trueValue ^ intvertedLock);
+            lockGameObject.SetActive(unlockedLockState ^ intvertedLock);
             if (actionButton != null)
             {
                 actionButton.interactable = true;
@@ -59,7 +59,7 @@ public class ExperienceLocker : MonoBehaviour
             if (levelText != null)
                 levelText.text = requiredLevel.ToString();
 
-            lockGameObject.SetActive(falseValue ^ intvertedLock);
+            lockGameObject.SetActive(lockedLockState ^ intvertedLock);
 
             if (actionButton != null)
             {

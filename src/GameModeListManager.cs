@@ -41,7 +41,7 @@ public class GameModeListManager : MonoBehaviour
         for (int i = 0; i < gameModeToggleList.Length; i++)
         {
             //Fill checkbox array with their own transform
-            gameModeToggleCheckMarkList[i] = gameModeToggleList[i].transform.Find("Background/Checkmark").GetComponent<Image>();
+            gameModeToggleCheckMarkList[i] = gameModeToggleList[i].Find("Background/Checkmark").GetComponent<Image>();
         }
 
         InitScoreDetails();
@@ -66,10 +66,10 @@ public class GameModeListManager : MonoBehaviour
 
         // The "0,0" format gives at least two digits with group separators, so 0 shows as "00".
         // Free ride has no score.
-        gameModeToggleList[0].transform.Find("Score/HighestScore").GetComponent<Text>().text = string.Format("{0:0,0}", oneWayScore);
-        gameModeToggleList[1].transform.Find("Score/HighestScore").GetComponent<Text>().text = string.Format("{0:0,0}", twoWayScore);
-        gameModeToggleList[2].transform.Find("Score/HighestScore").GetComponent<Text>().text = string.Format("{0:0,0}", timeAttackScore);
-        gameModeToggleList[3].transform.Find("Score/HighestScore").GetComponent<Text>().text = string.Format("{0:0,0}", policaChaseScore);
+        gameModeToggleList[0].Find("Score/HighestScore").GetComponent<Text>().text = string.Format("{0:0,0}", oneWayScore);
+        gameModeToggleList[1].Find("Score/HighestScore").GetComponent<Text>().text = string.Format("{0:0,0}", twoWayScore);
+        gameModeToggleList[2].Find("Score/HighestScore").GetComponent<Text>().text = string.Format("{0:0,0}", timeAttackScore);
+        gameModeToggleList[3].Find("Score/HighestScore").GetComponent<Text>().text = string.Format("{0:0,0}", policaChaseScore);
     }
 
     /// <summary>

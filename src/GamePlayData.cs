@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// </summary>
 public class GamePlayData : MonoBehaviour
 {
-    private bool firstStart;
+    private bool enabledBefore;
     private Text totalTimePlayed;
     private Text totalDistance;
     private Text totalOpposingLane;
@@ -29,15 +29,14 @@ public class GamePlayData : MonoBehaviour
     {
         // The first enable skips the camera changes; every later one turns on the second camera
         // and hides the Player layer from the main camera.
-        if (firstStart)
+        if (enabledBefore)
         {
-            //bug fix
             CameraListManager.instance.TurnOnOffSecondCamera(2, true);
             // Clears the Player layer bit in the mask.
             Camera.main.cullingMask &= ~(1 << LayerMask.NameToLayer("Player"));
         }
         else
-            firstStart = true;
+            enabledBefore = true;
 
         totalTimePlayed.text = TimeConverter(SaveManager.GetTotalPlayTime());
 
@@ -48,7 +47,7 @@ public class GamePlayData : MonoBehaviour
 
         totalHighSpeedTime.text = TimeConverter(SaveManager.GetTotalHighSpeedTime());
 
-        totalNitroTime.text = TimeConverter(SaveManager.GetTotalTotalNitroTime());
+        totalNitroTime.text = TimeConverter(SaveManager.GetTotalNitroTime());
     }
 
     /// <summary>
@@ -61,8 +60,7 @@ public class GamePlayData : MonoBehaviour
         var time = System.TimeSpan.FromSeconds(seconds);
         // Only hours, minutes and seconds are shown, so whole days are dropped: 90000 seconds
         // reads 01:00:00.
-        string str = string.Format("{0:D2}:{1:D2}:{2:D2}",
+        return string.Format("{0:D2}:{1:D2}:{2:D2}",
             time.Hours, time.Minutes, time.Seconds);
-        return str;
     }
 }

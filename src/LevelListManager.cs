@@ -54,7 +54,7 @@ public class LevelListManager : MonoBehaviour {
         // InitLevelDetails has run once.
         if (level != null)
         {
-            SetRightSideButtonText(isLevelUnlocked());
+            SetRightSideButtonText(isLevelLocked());
         }
     }
 
@@ -93,8 +93,8 @@ public class LevelListManager : MonoBehaviour {
 		experienceLock.requiredLevel = level.experienceUnlockLevel;
 		experienceLock.Lock_UnlockItem();
         // Lock overlay and button icon both follow the saved unlock flag for the selected level.
-        ShowItemLock(isLevelUnlocked());
-        SetRightSideButtonText(isLevelUnlocked());
+        ShowItemLock(isLevelLocked());
+        SetRightSideButtonText(isLevelLocked());
     }
 
     // Used as a callback for popup confirmation event
@@ -106,7 +106,7 @@ public class LevelListManager : MonoBehaviour {
             // Coins are taken, and the popup is hidden, before the unlock flag is saved.
             PopUpMenu.instance.Checkout(level.levelPrice);
             UnlockLevel();
-            SetRightSideButtonText(isLevelUnlocked());
+            SetRightSideButtonText(isLevelLocked());
             // The analytics delegate may be unset, so it is only invoked when assigned.
             if (GarnorexAnalytics.Instance.LogSpendVirtualCurrency != null)
             {
@@ -129,7 +129,7 @@ public class LevelListManager : MonoBehaviour {
         rightSideArrowImage.SetActive(!condition);
         rightSideBasketImage.SetActive(condition);
     }
-    private bool isLevelUnlocked()
+    private bool isLevelLocked()
     {
         // Returns false once a saved value of 1 exists for this level's transform name, and true
         // otherwise.
@@ -142,7 +142,7 @@ public class LevelListManager : MonoBehaviour {
     public void ChooseOrBuyLevel()
     {
         SoundManagerWwise.instance.PlayEvent(SoundManagerWwise.button_press);
-        if (!isLevelUnlocked())
+        if (!isLevelLocked())
         {
             GameManager.LevelName = level.transform.name;
             SaveManager.SaveLastPlayedLevel(levelIndexCur);

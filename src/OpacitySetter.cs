@@ -19,9 +19,9 @@ public class OpacitySetter : MonoBehaviour
                 image.color = halfOpacity;
             }
         }
-        foreach (Text image in GetComponentsInChildren<Text>()) {
-            if (image.gameObject.GetInstanceID () != gameObject.GetInstanceID () || acceptParent) {
-                image.color = halfOpacity;
+        foreach (Text text in GetComponentsInChildren<Text>()) {
+            if (text.gameObject.GetInstanceID () != gameObject.GetInstanceID () || acceptParent) {
+                text.color = halfOpacity;
             }
         }
     }

@@ -179,7 +179,7 @@ public class PopUpMenu : MenuScreen
         if (SaveManager.HasSufficientCoins(totalPrice))
         {
             popUpForPurchase.SetActive(true);
-            Transform topInfoContainer = basket.transform.Find("TopInfoContainer").transform;
+            Transform topInfoContainer = basket.transform.Find("TopInfoContainer");
             if (vehiclePrice > 0 )
             {
                 // Child 0 is the vehicle row. A vehicle price of zero or less hides it.

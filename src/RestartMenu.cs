@@ -88,7 +88,7 @@ public class RestartMenu : MenuScreen
         if (direction == TransitionDirection.In)
         {
             SaveManager.IncreaseLevelEndCount();
-            float a = 0;
+            float oldHighestScore = 0;
             score = GameManager.ScoreManager.TotalScore;
             float distance = GameManager.LevelManager.TotalDistance;
             int closeCall = GameManager.ScoreManager.CloseCallScore;
@@ -122,9 +122,9 @@ public class RestartMenu : MenuScreen
             if (GarnorexAnalytics.Instance.LogEarnVirtualCurrencyFromLevel != null)
                 GarnorexAnalytics.Instance.LogEarnVirtualCurrencyFromLevel("End Of The Level", GameManager.LevelName, GameManager.gameMode.ToString(), "Vehicle" + GameManager.GetCarIndex().ToString("D2"), "Coins", coinValue);
 
-            // The stored best score is read before SetHighestScore may overwrite it, so "a" stays
-            // the previous record to compare against.
-            a = SaveManager.GetGameModeScore(GameManager.gameMode.ToString());
+            // The stored best score is read before SetHighestScore may overwrite it, so it stays the
+            // previous record to compare against.
+            oldHighestScore = SaveManager.GetGameModeScore(GameManager.gameMode.ToString());
             // Coins are banked here without waiting for the counter animation, so closing the
             // screen early still keeps them.
             SaveManager.AddCoinsWithoutAnimation(coinValue);
@@ -134,7 +134,7 @@ public class RestartMenu : MenuScreen
                 SaveManager.SetTotalDistance(GameManager.LevelName, Mathf.CeilToInt(distance));
             }
             
-            SetHighestScore(score, a);
+            SetHighestScore(score, oldHighestScore);
 
             // Distance is scaled by the unit multiplier, then divided by 1000 and shown to one
             // decimal place.
@@ -143,7 +143,7 @@ public class RestartMenu : MenuScreen
             scoreText.text = string.Format("{0:0,0}", Mathf.CeilToInt(score));
             SaveManager.SaveTotalHighSpeedTime(SaveManager.GetTotalHighSpeedTime() + high);
             SaveManager.SaveTotalOpposingLaneTime(SaveManager.GetTotalOpposingLaneTime() + wrong);
-            SaveManager.SaveTotalNitroTime(SaveManager.GetTotalTotalNitroTime() + nit);
+            SaveManager.SaveTotalNitroTime(SaveManager.GetTotalNitroTime() + nit);
             // The lifetime total takes distance divided by 1000, while the per-level total above
             // takes the raw distance rounded up.
             SaveManager.SaveTotalDistance(SaveManager.GetTotalDistance() + (distance / 1000f));
@@ -156,7 +156,7 @@ public class RestartMenu : MenuScreen
 
             SimpleTween.SimpleTweener.AddTween(
                 () => 0,
-                x => distanceCoinText.text = ((int)x).ToString(),
+                x => distanceCoinText.text = x.ToString(),
                 distanceCoin,
                 0.5f
             ).Delay(0.1f).OnCompleted(() =>
@@ -166,7 +166,7 @@ public class RestartMenu : MenuScreen
 
             SimpleTween.SimpleTweener.AddTween(
                 () => 0,
-                x => highSpeedCoinText.text = ((int)x).ToString(),
+                x => highSpeedCoinText.text = x.ToString(),
                 highSpeedCoin,
                 0.5f
             ).Delay(0.1f).OnCompleted(() =>
@@ -177,7 +177,7 @@ public class RestartMenu : MenuScreen
 
             SimpleTween.SimpleTweener.AddTween(
                 () => 0,
-                x => closeCallCoinText.text = ((int)x).ToString(),
+                x => closeCallCoinText.text = x.ToString(),
                 closeCallCoin,
                 0.5f
             ).Delay(0.1f).OnCompleted(() =>
@@ -188,7 +188,7 @@ public class RestartMenu : MenuScreen
 
             SimpleTween.SimpleTweener.AddTween(
                 () => 0,
-                x => nitroCoinText.text = ((int)x).ToString(),
+                x => nitroCoinText.text = x.ToString(),
                 nitroCoin,
                 0.5f
             ).Delay(0.1f).OnCompleted(() =>
@@ -203,7 +203,7 @@ public class RestartMenu : MenuScreen
                 // value of the last step and gets no "0,0" formatting.
                 SimpleTween.SimpleTweener.AddTween(
                     () => 0,
-                    x => wrongWayCoinText.text = ((int)x).ToString(),
+                    x => wrongWayCoinText.text = x.ToString(),
                     wrongWayCoin,
                     0.5f
                 ).Delay(0.1f);
@@ -220,7 +220,7 @@ public class RestartMenu : MenuScreen
             ).Delay(0.5f).OnCompleted(() =>
             {
                 coinText.text = string.Format("{0:0,0}", coinValue);
-                SaveManager.PlayCoinAnimationAndSetText_2();
+                SaveManager.PlayCoinAnimationAndSetText();
                 if (GameManager.gameMode == GameManager.GameMode.TimeAttack)
                 {
                     GarnorexAds.ShowInterstitialAd(timeAttackInterstitialRate);

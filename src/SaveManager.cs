@@ -23,11 +23,11 @@ public static class SaveManager
     public static void AddCoins(int amount)
     {
         CoinCount += amount;
-        PlayCoinAnimationAndSetText_2();
+        PlayCoinAnimationAndSetText();
     }
 
     /// <summary>
-    /// Banks the coins; the top bar keeps its text until PlayCoinAnimationAndSetText_2.
+    /// Banks the coins; the top bar keeps its text until PlayCoinAnimationAndSetText.
     /// </summary>
     public static void AddCoinsWithoutAnimation(int amount)
     {
@@ -37,7 +37,7 @@ public static class SaveManager
     public static void DecreaseCoins(int amount)
     {
         CoinCount -= amount;
-        PlayCoinAnimationAndSetText_2();
+        PlayCoinAnimationAndSetText();
     }
 
     public static bool HasSufficientCoins(int price)
@@ -48,7 +48,7 @@ public static class SaveManager
     /// <summary>
     /// Rolls the top bar's coin text from what it shows to the saved total.
     /// </summary>
-    public static void PlayCoinAnimationAndSetText_2()
+    public static void PlayCoinAnimationAndSetText()
     {
         if (TopMenuManager.Instance != null)
             TopMenuManager.Instance.SetCoinText();
@@ -173,7 +173,7 @@ public static class SaveManager
         ObscuredPrefs.SetFloat("TotalOpposingLaneTime", seconds);
     }
 
-    public static float GetTotalTotalNitroTime()
+    public static float GetTotalNitroTime()
     {
         return ObscuredPrefs.GetFloat("TotalNitroTime", 0);
     }

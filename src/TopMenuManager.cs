@@ -32,7 +32,7 @@ public class TopMenuManager : MonoBehaviour
 
     private void OnEnable()
     {
-        lastCoinCount = (int)SaveManager.CoinCount;
+        lastCoinCount = SaveManager.CoinCount;
         coinText.text = string.Format("{0:0,0}", SaveManager.CoinCount);
 
         int expLevel = GameManager.instance.ExperienceHolder.GetExperienceLevel();
@@ -53,7 +53,7 @@ public class TopMenuManager : MonoBehaviour
         if (SceneManager.GetActiveScene().name != "MainMenu_Racer")
         {
             characterButton.interactable = false;
-            profilePictureHolder.transform.Find("OutlineImage").GetComponent<Image>().enabled = false;
+            profilePictureHolder.Find("OutlineImage").GetComponent<Image>().enabled = false;
         }
     }
 
@@ -117,7 +117,7 @@ public class TopMenuManager : MonoBehaviour
     private IEnumerator CoinAnim()
     {
         SoundManagerWwise.instance.PlayEvent(SoundManagerWwise.cash_effect);
-        int newCoin = (int)SaveManager.CoinCount;
+        int newCoin = SaveManager.CoinCount;
         float overTime = 0.75f;
 
         // Starts from the last value shown, so the count rolls from the old total to the new one.

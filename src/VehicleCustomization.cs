@@ -67,9 +67,9 @@ public class VehicleCustomization : MonoBehaviour {
         // assumes at least 30 of them exist.
         buttonList = customizationElementContainer.GetComponentsInChildren<Button>() ;
         
-        // Despite the name, nothing is deleted: each pooled button gets its position as its
-        // CustomizationIndex, which later serves as the item index.
-        DeleteContainerContents();
+        // Each pooled button gets its position as its CustomizationIndex, which later serves as
+        // the item index.
+        AssignButtonIndexes();
 
         gridLayoutGroup = customizationElementContainer.GetComponent<GridLayoutGroup>();
 
@@ -141,7 +141,7 @@ public class VehicleCustomization : MonoBehaviour {
         GameManager.MenuManager.onGoBack += GoBackWithoutSaving;
     }
 
-    private void DeleteContainerContents()
+    private void AssignButtonIndexes()
     {
         for (int i = 0; i < buttonList.Length; i++)
         {
@@ -249,8 +249,8 @@ public class VehicleCustomization : MonoBehaviour {
 
         // String-based start and stop let a rebuild cancel the previous scroll-lock run before
         // starting a new one.
-        StopCoroutine("WaitForMainNumarator");
-        StartCoroutine("WaitForMainNumarator");
+        StopCoroutine("EnableScrollBriefly");
+        StartCoroutine("EnableScrollBriefly");
     }
 
     public void CustomizationButtonAction(Button button)
@@ -323,7 +323,7 @@ public class VehicleCustomization : MonoBehaviour {
     /// <summary>
     /// Vertical scrolling stays on for about one second after a rebuild and is then switched off.
     /// </summary>
-    private IEnumerator WaitForMainNumarator()
+    private IEnumerator EnableScrollBriefly()
     {
         StopCoroutine("WaitForRectangle");
         rectIsMoving = false;
@@ -480,7 +480,7 @@ public class VehicleCustomization : MonoBehaviour {
     {
         // The go-back event is shared with other menus, so it only acts while this screen is
         // showing.
-        if(this.isActiveAndEnabled)
+        if(isActiveAndEnabled)
         {
             ChangeCamera(-1);
             vehiclePriceForCust = 0;
