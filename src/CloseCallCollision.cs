@@ -27,7 +27,7 @@ public class CloseCallCollision : MonoBehaviour {
 			closeCallSide = false;
 			// True when this car is at or right of the player's centre on x; an exact tie counts
 			// as true.
-			if (this.GetComponent<Collider>().bounds.center.x >= collider.bounds.center.x) { closeCallSide = true; }
+			if (GetComponent<Collider>().bounds.center.x >= collider.bounds.center.x) { closeCallSide = true; }
 
             if(GameManager.instance.OnCloseCall != null)
             {

@@ -220,11 +220,11 @@ public class CollisionDetector : MonoBehaviour {
 			yield return new WaitForSeconds(0.2f);
 		}
 
-		print(5 / GameManager.Player.VehicleEngine.GetBrakingDistanceAccelerationMatrix());
+		print(5 / GameManager.Player.VehicleEngine.GetBrakingDuration());
 
 		// The extra hold is 5 divided by the braking value, e.g. 2.5 gives 2 s; a zero value gives
 		// an infinite wait in float division.
-		yield return new WaitForSeconds(5 / GameManager.Player.VehicleEngine.GetBrakingDistanceAccelerationMatrix());
+		yield return new WaitForSeconds(5 / GameManager.Player.VehicleEngine.GetBrakingDuration());
 
 		print("AutoBrake kapat");
 

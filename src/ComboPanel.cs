@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public class ComboPanel : MonoBehaviour {
 	//-- Combo --//
 	Tween comboTween;
-	Tween comboTween2;
+	Tween comboSlideTween;
 
     public int comboMovement = 270;
 
@@ -54,7 +54,7 @@ public class ComboPanel : MonoBehaviour {
 
     public void CloseComboPanel() {
 		SimpleTweener.RemoveTween(comboTween);
-		SimpleTweener.RemoveTween(comboTween2);
+		SimpleTweener.RemoveTween(comboSlideTween);
 
 		if (gameObject.activeInHierarchy) {
 			// The panel is hidden at once, so the slide back plays on an inactive object; the
@@ -62,7 +62,7 @@ public class ComboPanel : MonoBehaviour {
 			comboPanel.SetActive(false);
 		}
 
-		comboTween2 = SimpleTweener.AddTween(
+		comboSlideTween = SimpleTweener.AddTween(
 			() => comboRect.anchoredPosition,
 			(x) => comboRect.anchoredPosition = x,
 			new Vector2(comboPanelLoc.x, comboPanelLoc.y),
@@ -77,8 +77,8 @@ public class ComboPanel : MonoBehaviour {
         comboPanel.SetActive(true);
         comboText.text = string.Format("{00:D}", closeCallCombo);
 
-		SimpleTweener.RemoveTween(comboTween2);
-		comboTween2 = SimpleTweener.AddTween(
+		SimpleTweener.RemoveTween(comboSlideTween);
+		comboSlideTween = SimpleTweener.AddTween(
 			() => comboRect.anchoredPosition,
 			(x) => comboRect.anchoredPosition = x,
 			new Vector2(comboPanelLoc.x - comboMovement, comboPanelLoc.y),

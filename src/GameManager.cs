@@ -86,29 +86,25 @@ public class GameManager : MonoBehaviour {
 
     public static PlayerControl Player {
         get {
-            PlayerControl player = instance.player;
-            return player;
+            return instance.player;
         }
     }
 
     public static LevelManager LevelManager {
         get {
-            LevelManager levelManager = instance.levelManager;
-            return levelManager;
+            return instance.levelManager;
         }
     }
 
     public static ScoreManager ScoreManager {
         get {
-            ScoreManager scoreManager = instance.scoreManager;
-            return scoreManager;
+            return instance.scoreManager;
         }
     }
 
     public static MenuManager MenuManager {
         get {
-            MenuManager menuManager = instance.menuManager;
-            return menuManager;
+            return instance.menuManager;
         }
     }
 
@@ -179,13 +175,13 @@ public class GameManager : MonoBehaviour {
         // GameObject and stop here, so they never handle sceneLoaded.
         if (!instance) {
             instance = this;
-            DontDestroyOnLoad(this.gameObject);
+            DontDestroyOnLoad(gameObject);
         }else{
-			GameObject.Destroy(this.gameObject);
+			GameObject.Destroy(gameObject);
 			return;
         }
         
-        SceneManager.sceneLoaded += MyOnLevelWasLoaded;
+        SceneManager.sceneLoaded += OnSceneLoaded;
         
         currentScene = SceneManager.GetActiveScene();
         
@@ -202,7 +198,7 @@ public class GameManager : MonoBehaviour {
     }
 
 
-    void MyOnLevelWasLoaded (Scene scene, LoadSceneMode mode) {
+    void OnSceneLoaded (Scene scene, LoadSceneMode mode) {
         // The menu manager is looked up again on every load because the previous scene's objects
         // are gone. StartMainMenu and StartLevel both depend on it.
         currentScene = SceneManager.GetActiveScene ();

@@ -59,8 +59,7 @@ public class GamePlayController : MonoBehaviour
         if (rabbitCar != null) {
             
             clearedRabbitCount++;
-            RabbitCar RC = rabbitCar.GetComponent<RabbitCar>();
-            RC.DestroyJobs(fromWhere);
+            rabbitCar.GetComponent<RabbitCar>().DestroyJobs(fromWhere);
         }       
     }
 
@@ -106,13 +105,13 @@ public class GamePlayController : MonoBehaviour
     /// the clamp keeps it unchanged, so a repeat can still occur there, and a one-element array
     /// always repeats.
     /// </summary>
-    private int GetRandomVehicle(TrafficCar[] trafficCars2) {
+    private int GetRandomVehicle(TrafficCar[] cars) {
 
-        int i =  Random.Range(0, trafficCars2.Length);
+        int i =  Random.Range(0, cars.Length);
 
         if (i == lastRandom)
         {
-            i = Mathf.Clamp(i + 1, 0, trafficCars2.Length - 1);
+            i = Mathf.Clamp(i + 1, 0, cars.Length - 1);
         }
 
         lastRandom = i;

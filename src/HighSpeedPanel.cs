@@ -9,7 +9,7 @@ using System.Collections;
 public class HighSpeedPanel : MonoBehaviour {
 
     SimpleTween.Tween highSpeedTween;
-    SimpleTween.Tween highSpeedTween2;
+    SimpleTween.Tween highSpeedReturnTween;
     RectTransform highSpeedRect;
 
     Vector2 highSpeedPanelLoc;
@@ -64,9 +64,9 @@ public class HighSpeedPanel : MonoBehaviour {
         if (highSpeedTween != null)
         {
             SimpleTween.SimpleTweener.RemoveTween(highSpeedTween);
-            if (highSpeedTween2 != null)
+            if (highSpeedReturnTween != null)
             {
-                SimpleTween.SimpleTweener.RemoveTween(highSpeedTween2);
+                SimpleTween.SimpleTweener.RemoveTween(highSpeedReturnTween);
             }
             highSpeedText.color = highSpeedPrevColor;
         }
@@ -77,7 +77,7 @@ public class HighSpeedPanel : MonoBehaviour {
         highSpeedTween = SimpleTween.SimpleTweener.AddTween<Vector2>(() => { return highSpeedRect.anchoredPosition; },
                         (x) => { highSpeedRect.anchoredPosition = x; }, new Vector2(highSpeedPanelLoc.x - highSpeedMovement, highSpeedPanelLoc.y), 0.5f).
                         Ease(SimpleTween.Easing.EaseIn).OnCompleted(() => {
-                            if (this.gameObject.activeInHierarchy)
+                            if (gameObject.activeInHierarchy)
                             {
                                 highSpeedTimer.StartTimer();
                                 StartCoroutine(UpdateHighSpeedTimer());
@@ -111,12 +111,12 @@ public class HighSpeedPanel : MonoBehaviour {
         SimpleTween.SimpleTweener.RemoveTween(highSpeedTween);
         highSpeedTween = SimpleTween.SimpleTweener.AddTween<Vector2>(() => { return highSpeedRect.anchoredPosition; }, (x) => { highSpeedRect.anchoredPosition = x; },
             new Vector2(highSpeedPanelLoc.x - highSpeedMovement, highSpeedPanelLoc.y), 1f).OnCompleted(() => {
-                if (this.gameObject.activeInHierarchy)
+                if (gameObject.activeInHierarchy)
                 {
-                    highSpeedTween2 = SimpleTween.SimpleTweener.AddTween<Vector2>(() => { return highSpeedRect.anchoredPosition; }, (x) => { highSpeedRect.anchoredPosition = x; },
+                    highSpeedReturnTween = SimpleTween.SimpleTweener.AddTween<Vector2>(() => { return highSpeedRect.anchoredPosition; }, (x) => { highSpeedRect.anchoredPosition = x; },
                         new Vector2(highSpeedPanelLoc.x, highSpeedPanelLoc.y), 1f).Ease(SimpleTween.Easing.EaseOut).OnCompleted(() =>
                         {
-                            if (this.gameObject.activeInHierarchy)
+                            if (gameObject.activeInHierarchy)
                             {
                                 highSpeedText.color = highSpeedPrevColor;
                             }

@@ -24,8 +24,8 @@ public class HornFlasher : Powerup {
 	public float length = 25f;
 	public LayerMask car_mask = 1 << 11;
 
-	RaycastHit car_hit;
-	RaycastHit car_hit2;
+	RaycastHit car_hitLeft;
+	RaycastHit car_hitRight;
 
 	void Awake(){
 
@@ -43,35 +43,35 @@ public class HornFlasher : Powerup {
 		Vector3 p2 = (new Vector3 (0.75f,0.5f,length+GameManager.Player.SpeedWithoutEffects/5))-p1;
 		Debug.DrawRay(p1, p2 , Color.red);
 
-		bool car_spawnLeft = Physics.Raycast (p1, p2, out car_hit, p2.magnitude , car_mask);
+		bool carAheadLeft = Physics.Raycast (p1, p2, out car_hitLeft, p2.magnitude , car_mask);
 
 		p1 = new Vector3 (-0.75f,0.5f,0);
 		p2 = (new Vector3 (-0.75f,0.5f,length+GameManager.Player.SpeedWithoutEffects/5))-p1;
 
-		bool car_spawnRight = Physics.Raycast (p1, p2, out car_hit2, p2.magnitude , car_mask);
+		bool carAheadRight = Physics.Raycast (p1, p2, out car_hitRight, p2.magnitude , car_mask);
 
 
 		// Requires a TrafficCar on the parent of each hit collider.
-		if (car_spawnLeft && car_spawnRight) {
+		if (carAheadLeft && carAheadRight) {
 			
 			// Two different cars are pushed apart; one car hit by both rays gets ChangeLane(0).
-			if (car_hit.collider != car_hit2.collider) {
+			if (car_hitLeft.collider != car_hitRight.collider) {
 
-				car_hit.collider.transform.parent.GetComponent<TrafficCar> ().ChangeLane (1);
-				car_hit2.collider.transform.parent.GetComponent<TrafficCar> ().ChangeLane (-1);
+				car_hitLeft.collider.transform.parent.GetComponent<TrafficCar> ().ChangeLane (1);
+				car_hitRight.collider.transform.parent.GetComponent<TrafficCar> ().ChangeLane (-1);
 
 			} else {
 			
-				car_hit.collider.transform.parent.GetComponent<TrafficCar> ().ChangeLane (0);
+				car_hitLeft.collider.transform.parent.GetComponent<TrafficCar> ().ChangeLane (0);
 
 			}
-		} else if (car_spawnLeft) {
+		} else if (carAheadLeft) {
 
-			car_hit.collider.transform.parent.GetComponent<TrafficCar> ().ChangeLane (1);
+			car_hitLeft.collider.transform.parent.GetComponent<TrafficCar> ().ChangeLane (1);
 
-		} else if (car_spawnRight) {
+		} else if (carAheadRight) {
 
-			car_hit2.collider.transform.parent.GetComponent<TrafficCar> ().ChangeLane (-1);
+			car_hitRight.collider.transform.parent.GetComponent<TrafficCar> ().ChangeLane (-1);
 
 		}
 	}

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// </summary>
 public class LogicCollision : MonoBehaviour {
 	TrafficCar trafficCar;
-	TrafficCar trafficCar2;
+	TrafficCar otherTrafficCar;
 
 	void OnEnable() { 
 		trafficCar = transform.parent.GetComponent<TrafficCar>();
@@ -18,59 +18,59 @@ public class LogicCollision : MonoBehaviour {
 
 	void OnTriggerEnter(Collider collider) {
 		if (collider.tag.Contains("TrafficCarCollider")) {
-			trafficCar2 = collider.transform.parent.GetComponent<TrafficCar>();
+			otherTrafficCar = collider.transform.parent.GetComponent<TrafficCar>();
 
 			// Aracı havuzlanmış objesi olarak yeniden kullanmak için
 			if (trafficCar.TrafficCarCollider.bounds.center.z > GameManager.instance.RangeForCreation || trafficCar.TrafficCarCollider.bounds.center.z < GameManager.instance.RangeForCreationBack) {
-				trafficCar2.DestroyTheTrafficCar();
+				otherTrafficCar.DestroyTheTrafficCar();
 				trafficCar.DestroyTheTrafficCar();
 			}
 
 			// Çarpışmanın önce kimin tarafından algılanması gerektiğine göre çarpışma seviyeleri
-			else if (trafficCar.TrafficCarCollider.bounds.center.z < trafficCar2.TrafficCarCollider.bounds.center.z) {
-				if ((!trafficCar.CrashOccured && trafficCar2.CrashOccured) || GameManager.Player.AutoBrake) {
+			else if (trafficCar.TrafficCarCollider.bounds.center.z < otherTrafficCar.TrafficCarCollider.bounds.center.z) {
+				if ((!trafficCar.CrashOccured && otherTrafficCar.CrashOccured) || GameManager.Player.AutoBrake) {
 					trafficCar.CrashOccured = true;
 
 					// The follower is kept 2 below the car ahead.
-					trafficCar.ChangeSpeed(trafficCar2.actualSpeed - 2);
+					trafficCar.ChangeSpeed(otherTrafficCar.actualSpeed - 2);
 					trafficCar.SlowDownTheTrafficCar(0);
 					StartCoroutine(TurnOnOffBrakes(trafficCar));
 					StartCoroutine(trafficCar.TurnFlashersOn());
 				}
 
-				else if (!trafficCar2.CrashOccured && trafficCar.CrashOccured) {
-					trafficCar2.CrashOccured = true;
-					trafficCar2.ChangeSpeed(trafficCar.actualSpeed + 2);
-					trafficCar2.SlowDownTheTrafficCar(0);
-					StartCoroutine(TurnOnOffBrakes(trafficCar2));
-					StartCoroutine(trafficCar2.TurnFlashersOn());
+				else if (!otherTrafficCar.CrashOccured && trafficCar.CrashOccured) {
+					otherTrafficCar.CrashOccured = true;
+					otherTrafficCar.ChangeSpeed(trafficCar.actualSpeed + 2);
+					otherTrafficCar.SlowDownTheTrafficCar(0);
+					StartCoroutine(TurnOnOffBrakes(otherTrafficCar));
+					StartCoroutine(otherTrafficCar.TurnFlashersOn());
 				}
 
-				else if (trafficCar2.CrashOccured && trafficCar.CrashOccured) {
+				else if (otherTrafficCar.CrashOccured && trafficCar.CrashOccured) {
 					// Both crashed and the leader under 20: both stop outright.
-					if (trafficCar2.actualSpeed < 20) {
+					if (otherTrafficCar.actualSpeed < 20) {
 						trafficCar.ChangeSpeed(0);
-						trafficCar2.ChangeSpeed(0);
+						otherTrafficCar.ChangeSpeed(0);
 
 						StartCoroutine(TurnOnOffBrakes(trafficCar));
 						StartCoroutine(trafficCar.TurnFlashersOn());
-						StartCoroutine(TurnOnOffBrakes(trafficCar2));
-						StartCoroutine(trafficCar2.TurnFlashersOn());
+						StartCoroutine(TurnOnOffBrakes(otherTrafficCar));
+						StartCoroutine(otherTrafficCar.TurnFlashersOn());
 					}
 					else {
-						trafficCar2.SlowDownTheTrafficCar(0);
-						trafficCar.ChangeSpeed(trafficCar2.actualSpeed - 2);
+						otherTrafficCar.SlowDownTheTrafficCar(0);
+						trafficCar.ChangeSpeed(otherTrafficCar.actualSpeed - 2);
 						trafficCar.SlowDownTheTrafficCar(0);
 
 						StartCoroutine(TurnOnOffBrakes(trafficCar));
 						StartCoroutine(trafficCar.TurnFlashersOn());
-						StartCoroutine(TurnOnOffBrakes(trafficCar2));
-						StartCoroutine(trafficCar2.TurnFlashersOn());
+						StartCoroutine(TurnOnOffBrakes(otherTrafficCar));
+						StartCoroutine(otherTrafficCar.TurnFlashersOn());
 					}
 				}
 
-				else if (trafficCar2.actualSpeed > 0.5f) {
-					trafficCar.ChangeSpeed(trafficCar2.actualSpeed - 2);
+				else if (otherTrafficCar.actualSpeed > 0.5f) {
+					trafficCar.ChangeSpeed(otherTrafficCar.actualSpeed - 2);
 					StartCoroutine(TurnOnOffBrakes(trafficCar));
 				}
 
@@ -83,7 +83,7 @@ public class LogicCollision : MonoBehaviour {
 		}
 
 		else if (collider.tag.Contains("RabbitCar")) {
-			trafficCar2 = collider.transform.parent.GetComponent<TrafficCar>();
+			otherTrafficCar = collider.transform.parent.GetComponent<TrafficCar>();
 
 			// Aracı havuzlanmış objesi olarak yeniden kullanmak için
 			if (trafficCar.TrafficCarCollider.bounds.center.z > GameManager.instance.RangeForCreation || trafficCar.TrafficCarCollider.bounds.center.z < GameManager.instance.RangeForCreationBack) {
@@ -91,9 +91,9 @@ public class LogicCollision : MonoBehaviour {
 			}
 
 			// Çarpışmanın önce kimin tarafından algılanması gerektiğine göre çarpışma seviyeleri
-			else if (trafficCar.TrafficCarCollider.bounds.center.z < trafficCar2.TrafficCarCollider.bounds.center.z) {
-				if (trafficCar2.actualSpeed > 0.5f) {
-					trafficCar.ChangeSpeed(trafficCar2.actualSpeed - 2);
+			else if (trafficCar.TrafficCarCollider.bounds.center.z < otherTrafficCar.TrafficCarCollider.bounds.center.z) {
+				if (otherTrafficCar.actualSpeed > 0.5f) {
+					trafficCar.ChangeSpeed(otherTrafficCar.actualSpeed - 2);
 					StartCoroutine(TurnOnOffBrakes(trafficCar));
 				}
 

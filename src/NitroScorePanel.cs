@@ -14,7 +14,7 @@ public class NitroScorePanel : MonoBehaviour
     private Color32 nitroScorePrevColor;
     private bool nitroScoreActive;
 
-    private Tween nitroScoreTween, nitroScoreTween2;
+    private Tween nitroScoreTween, nitroScoreReturnTween;
     private Timer timer;
 
     public bool NitroScoreActive
@@ -43,7 +43,7 @@ public class NitroScorePanel : MonoBehaviour
     {
         if (nitroScoreActive)
         {
-            StartCoroutine(UpdatenitroScoreTimer());
+            StartCoroutine(UpdateNitroScoreTimer());
         }
     }
 
@@ -57,9 +57,9 @@ public class NitroScorePanel : MonoBehaviour
         {
             SimpleTweener.RemoveTween(nitroScoreTween);
 
-            if (nitroScoreTween2 != null)
+            if (nitroScoreReturnTween != null)
             {
-                SimpleTweener.RemoveTween(nitroScoreTween2);
+                SimpleTweener.RemoveTween(nitroScoreReturnTween);
             }
 
             nitroScoreText.color = nitroScorePrevColor;
@@ -77,7 +77,7 @@ public class NitroScorePanel : MonoBehaviour
                 {
                     timer.StartTimer();
 
-                    StartCoroutine(UpdatenitroScoreTimer());
+                    StartCoroutine(UpdateNitroScoreTimer());
                 }
             });
     }
@@ -85,7 +85,7 @@ public class NitroScorePanel : MonoBehaviour
     /// <summary>
     /// Update the displayed nitro time.
     /// </summary>  
-    IEnumerator UpdatenitroScoreTimer()
+    IEnumerator UpdateNitroScoreTimer()
     {
         // Refreshes every 0.1 seconds, one decimal place, until the flag is cleared.
         while (nitroScoreActive)
@@ -98,7 +98,7 @@ public class NitroScorePanel : MonoBehaviour
     /// <summary>
     /// Stop the timer, play the closing animation and return the measured duration.
     /// </summary>
-    public float GetnitroScoreDuration()
+    public float GetNitroScoreDuration()
     {
         // The time is read before the reset; the stored total is cleared on every call.
         timer.FinishTimer();
@@ -118,7 +118,7 @@ public class NitroScorePanel : MonoBehaviour
                 {
                     if (gameObject.activeSelf)
                     {
-                        nitroScoreTween2 = SimpleTweener.AddTween(() => nitroScoreRect.anchoredPosition, x => nitroScoreRect.anchoredPosition = x, new Vector2(nitroScorePanelLoc.x, nitroScorePanelLoc.y), 1)
+                        nitroScoreReturnTween = SimpleTweener.AddTween(() => nitroScoreRect.anchoredPosition, x => nitroScoreRect.anchoredPosition = x, new Vector2(nitroScorePanelLoc.x, nitroScorePanelLoc.y), 1)
                             .Ease(Easing.EaseOut).OnCompleted(() =>
                             {
                                 if (gameObject.activeSelf)

@@ -72,13 +72,13 @@ public class PlayerControl : MonoBehaviour {
     }
 
     void Awake() {
-		int o = SaveManager.GetLastPlayedCar();
+		int lastPlayedCar = SaveManager.GetLastPlayedCar();
 		// An index at or beyond the vehicle list size falls back to vehicle 0. Paths look like
 		// "VehiclePrefabs/Vehicle07".
-		if (o < GameManager.instance.vehicleListSize) {
-			SetvehicleModel("VehiclePrefabs/" + string.Format("Vehicle{0:D2}", o));
+		if (lastPlayedCar < GameManager.instance.vehicleListSize) {
+			SetVehicleModel("VehiclePrefabs/" + string.Format("Vehicle{0:D2}", lastPlayedCar));
 		} else {
-			SetvehicleModel("VehiclePrefabs/" + string.Format("Vehicle{0:D2}", 0));
+			SetVehicleModel("VehiclePrefabs/" + string.Format("Vehicle{0:D2}", 0));
 		}
 
 		vehicleEngine = vehicleModel.GetComponent<VehicleEngine>();
@@ -90,10 +90,10 @@ public class PlayerControl : MonoBehaviour {
         // Brake lights are any materials whose name contains "BrakeLights" on the direct children
         // of Body. The materials property returns per-renderer instances, so intensity changes
         // affect only this bike.
-        Transform t = vehicleModel.transform.Find("Visuals/Moto/Main/Body");
+        Transform body = vehicleModel.transform.Find("Visuals/Moto/Main/Body");
 		brakeLightMaterials = new List<Material>();
-		for (int i = 0; i < t.childCount; ++i) {
-			foreach (Material mat in t.GetChild(i).GetComponent<Renderer>().materials) {
+		for (int i = 0; i < body.childCount; ++i) {
+			foreach (Material mat in body.GetChild(i).GetComponent<Renderer>().materials) {
 				if (mat.name.Contains("BrakeLights"))
 				{
 					brakeLightMaterials.Add(mat);
@@ -192,9 +192,9 @@ public class PlayerControl : MonoBehaviour {
         {
             // SmoothDampAngle keeps its state in yVelocity between frames, and it works on angles
             // so the 0/360 wrap of localEulerAngles is handled.
-            float steeringZ = Mathf.SmoothDampAngle(steeringWheel.localEulerAngles.y, (tiltForSteering / 2) * outsideCameraEffectMult, ref yVelocity, steeringSpeed);
+            float steeringY = Mathf.SmoothDampAngle(steeringWheel.localEulerAngles.y, (tiltForSteering / 2) * outsideCameraEffectMult, ref yVelocity, steeringSpeed);
 
-            steeringWheel.localEulerAngles = new Vector3(defaultSteering.x, steeringZ, defaultSteering.z);
+            steeringWheel.localEulerAngles = new Vector3(defaultSteering.x, steeringY, defaultSteering.z);
         }
     }
 
@@ -308,7 +308,7 @@ public class PlayerControl : MonoBehaviour {
         steer = Mathf.Lerp(steer, steerSpd * steerValue, tiltSpeed * Time.deltaTime); 					//work out the new steer value
 	}
 
-	public void SetvehicleModel(string prefabPath) {							//custom function to change the vehicle model
+	public void SetVehicleModel(string prefabPath) {							//custom function to change the vehicle model
 
 		if (vehicleModel != null) {									//is there one there already?
 			Destroy (vehicleModel);									//destroy it

@@ -15,15 +15,15 @@ public class RabbitCar : TrafficCar
     private RaycastHit car_hit2;
     public LayerMask car_mask;
 
-    private IEnumerator instanceIEnumR;
-    private IEnumerator instanceIEnumR2;
-    private IEnumerator instanceIEnumRMain;
+    private IEnumerator instanceIEnumPlayerIsClose;
+    private IEnumerator instanceIEnumOutTime;
+    private IEnumerator instanceIEnumControlTheWay;
     private float tiltSpeed = 5;
 
     private bool playerIsClose;
 
     private float lenght=35;
-    private float tempTiltVal;
+    private float targetSpeed;
 
     private int health;
 
@@ -80,10 +80,10 @@ public class RabbitCar : TrafficCar
             }
             else
             {
-                if (instanceIEnumR2 != null)
+                if (instanceIEnumOutTime != null)
                 {
-                    StopCoroutine(instanceIEnumR2);
-                    instanceIEnumR2 = null;
+                    StopCoroutine(instanceIEnumOutTime);
+                    instanceIEnumOutTime = null;
                 }
 
                 if (!crashOccured)
@@ -92,11 +92,11 @@ public class RabbitCar : TrafficCar
                     // the gap closes or opens slowly instead of holding still.
                     if (initialActualSpeed < GameManager.Player.SpeedWithoutEffects)
                     {
-                        tempTiltVal = Mathf.Lerp(tempTiltVal, initialActualSpeed + 10, tiltSpeed * Time.deltaTime);
+                        targetSpeed = Mathf.Lerp(targetSpeed, initialActualSpeed + 10, tiltSpeed * Time.deltaTime);
                     }
                     else
                     {
-                        tempTiltVal = Mathf.Lerp(tempTiltVal, initialActualSpeed - 10, tiltSpeed * Time.deltaTime);
+                        targetSpeed = Mathf.Lerp(targetSpeed, initialActualSpeed - 10, tiltSpeed * Time.deltaTime);
                     }                    
                 }
             }
@@ -107,19 +107,19 @@ public class RabbitCar : TrafficCar
             GameManager.MenuManager.HUD.DistanceWithThiefPanel.ChangeDistanceValue(transform.localPosition.z);
         }
 
-        // Applied every tick even when no branch above changed tempTiltVal, so coroutines that set
+        // Applied every tick even when no branch above changed targetSpeed, so coroutines that set
         // it take effect here.
-        ChangeSpeed(tempTiltVal);
+        ChangeSpeed(targetSpeed);
 
     }
 
     private void CheckRabbitOut()
     {
         // Only one countdown at a time; the coroutine clears the field itself when it ends.
-        if (instanceIEnumR2 == null)
+        if (instanceIEnumOutTime == null)
         {
-            instanceIEnumR2 = CheckRabbitOutTime();
-            StartCoroutine(instanceIEnumR2);
+            instanceIEnumOutTime = CheckRabbitOutTime();
+            StartCoroutine(instanceIEnumOutTime);
         }
     }
 
@@ -127,19 +127,19 @@ public class RabbitCar : TrafficCar
     {
         yield return GameManager.MenuManager.HUD.DistanceWithThiefPanel.UpdateRemainingTime();
 
-        instanceIEnumR2 = null;
+        instanceIEnumOutTime = null;
     }
 
     public override void SlowDownTheTrafficCar(float endValue)
     {
         if (isActiveAndEnabled)
         {           
-            if (instanceIEnum != null)
+            if (instanceIEnumSlowDown != null)
             {
-                StopCoroutine(instanceIEnum);
+                StopCoroutine(instanceIEnumSlowDown);
             }            
-            instanceIEnum = SlowDownTrafficCar(endValue);
-            StartCoroutine(instanceIEnum);
+            instanceIEnumSlowDown = SlowDownTrafficCar(endValue);
+            StartCoroutine(instanceIEnumSlowDown);
         }
     }
 
@@ -147,9 +147,9 @@ public class RabbitCar : TrafficCar
     {
         // A positive fromWhere (hit from behind, so just ahead of the bike) leaves the steering loop
         // running: the car keeps the loop's speed ahead of the bike until FlashObject recycles it.
-        if (instanceIEnumRMain != null && fromWhere <= 0)
+        if (instanceIEnumControlTheWay != null && fromWhere <= 0)
         {
-            StopCoroutine(instanceIEnumRMain);
+            StopCoroutine(instanceIEnumControlTheWay);
         }
 
         TurnOnBrakes();
@@ -165,18 +165,18 @@ public class RabbitCar : TrafficCar
     {
 
         crashOccured = true;
-        if (instanceIEnumR != null)
+        if (instanceIEnumPlayerIsClose != null)
         {
-            StopCoroutine(instanceIEnumR);
+            StopCoroutine(instanceIEnumPlayerIsClose);
             playerIsClose = false;
         }
 
         float startTime = Time.time;
         // After a crash the rabbit first targets 20 above the player, then eases back to its base
         // speed plus 30 over the player's braking time.
-        tempTiltVal = GameManager.Player.SpeedWithoutEffects + 20;
+        targetSpeed = GameManager.Player.SpeedWithoutEffects + 20;
 
-        float overTime = GameManager.Player.VehicleEngine.GetBrakingDistanceAccelerationMatrix();
+        float overTime = GameManager.Player.VehicleEngine.GetBrakingDuration();
 
         TurnOnBrakes();
         // Brake lights stay on for the first second before recovery starts.
@@ -187,11 +187,11 @@ public class RabbitCar : TrafficCar
         {
             // The lerp factor grows from 0 to 1 over overTime, so the value reaches the end target
             // by the end of the loop.
-            tempTiltVal = Mathf.Lerp(tempTiltVal, initialActualSpeed + 30, (Time.time - startTime) / overTime);
+            targetSpeed = Mathf.Lerp(targetSpeed, initialActualSpeed + 30, (Time.time - startTime) / overTime);
             yield return null;
         }
 
-        tempTiltVal = initialActualSpeed + 30;
+        targetSpeed = initialActualSpeed + 30;
         crashOccured = false;
 
     }
@@ -200,16 +200,16 @@ public class RabbitCar : TrafficCar
     {
         base.OnEnable();
 
-        if (instanceIEnumRMain != null)
+        if (instanceIEnumControlTheWay != null)
         {
-            StopCoroutine(instanceIEnumRMain);
+            StopCoroutine(instanceIEnumControlTheWay);
         }
 
         // Restarts steering on every reuse from the pool, dropping any loop left from the previous
         // life.
-        instanceIEnumRMain = ControlTheWay();
-        StartCoroutine(instanceIEnumRMain);
-        tempTiltVal = initialActualSpeed;
+        instanceIEnumControlTheWay = ControlTheWay();
+        StartCoroutine(instanceIEnumControlTheWay);
+        targetSpeed = initialActualSpeed;
 
         playerIsClose = false;
         // Health is reset here, so a respawned rabbit always starts at 100.
@@ -238,7 +238,7 @@ public class RabbitCar : TrafficCar
             else if (collision.collider.bounds.center.z > transform.localPosition.z)
             {
                 ChangeSpeed(otherTrafficCar.actualSpeed - 2);
-                tempTiltVal = otherTrafficCar.actualSpeed - 2;
+                targetSpeed = otherTrafficCar.actualSpeed - 2;
             }
             else
             {
@@ -272,9 +272,9 @@ public class RabbitCar : TrafficCar
 
     public void PlayerIsClose(float value)
     {                
-        if (instanceIEnumR != null)
+        if (instanceIEnumPlayerIsClose != null)
         {
-            StopCoroutine(instanceIEnumR);
+            StopCoroutine(instanceIEnumPlayerIsClose);
             playerIsClose = false;
         }
 
@@ -282,8 +282,8 @@ public class RabbitCar : TrafficCar
         // control of the speed.
         if (!crashOccured)
         {
-            instanceIEnumR = PlayerIsCloseIEnum(initialActualSpeed + value);
-            StartCoroutine(instanceIEnumR);
+            instanceIEnumPlayerIsClose = PlayerIsCloseIEnum(initialActualSpeed + value);
+            StartCoroutine(instanceIEnumPlayerIsClose);
         }     
     }
 
@@ -298,7 +298,7 @@ public class RabbitCar : TrafficCar
         // logic.
         while (Time.time < startTime + overTime)
         {
-            tempTiltVal = Mathf.Lerp(tempTiltVal, endValue, (Time.time - startTime) / overTime);
+            targetSpeed = Mathf.Lerp(targetSpeed, endValue, (Time.time - startTime) / overTime);
             yield return null;
         }
 

@@ -11,7 +11,7 @@ public class RemainingTimePanel : MonoBehaviour {
 	Image remainingTimeProgress;
 	Text remainingTimeText;
 	float totalTime;
-	int timePassed;
+	int secondsLeft;
 	float startTime;
 	SimpleTween.Tween remainingTimeTween;
 	/// <summary>
@@ -23,7 +23,7 @@ public class RemainingTimePanel : MonoBehaviour {
 		remainingTimeProgress = transform.Find ("SlowTimeRemaining").GetComponent<Image>();
 		remainingTimeText = transform.Find("RemainingtimeText").GetComponent<Text>();
 		totalTime = firstTotalTime;
-		timePassed = 0;
+		secondsLeft = 0;
 	}
 	/// <summary>
 	/// Uses real time, so slow motion and pause via timeScale do not stretch the countdown.
@@ -34,15 +34,15 @@ public class RemainingTimePanel : MonoBehaviour {
 
 		while (remainingTimeProgress != null && Time.realtimeSinceStartup < startTime + totalTime - 5f) {
 			// Shows remaining time rounded up. Example: 4.3 s left displays 5.
-			timePassed = (int)((startTime + totalTime) - Time.realtimeSinceStartup) + 1;
-			remainingTimeText.text = timePassed.ToString ();
+			secondsLeft = (int)((startTime + totalTime) - Time.realtimeSinceStartup) + 1;
+			remainingTimeText.text = secondsLeft.ToString ();
 			yield return new WaitForSecondsRealtime(0.25f);
 		}
 		// Last 5 seconds tick once per second with a sound.
 		while(remainingTimeProgress != null && Time.realtimeSinceStartup < startTime + totalTime){
 			SoundManagerWwise.instance.PlayEvent(SoundManagerWwise.tick_tock);
-			timePassed = (int)((startTime + totalTime)-Time.realtimeSinceStartup)+1;
-			remainingTimeText.text = timePassed.ToString();
+			secondsLeft = (int)((startTime + totalTime)-Time.realtimeSinceStartup)+1;
+			remainingTimeText.text = secondsLeft.ToString();
 			yield return new WaitForSecondsRealtime(1f);
 		}
 		if(remainingTimeText != null){

@@ -128,7 +128,7 @@ public class ScoreManager : MonoBehaviour
         }
         else if (id == 3)
         {
-            nitroDuration += HUD.NitroScorePanel.GetnitroScoreDuration();
+            nitroDuration += HUD.NitroScorePanel.GetNitroScoreDuration();
             ChangeFinalScore();
         }
     }

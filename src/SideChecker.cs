@@ -27,15 +27,15 @@ public class SideChecker : MonoBehaviour
 		return CheckCarHit (positions [1].position);
 	}
 
-	bool CheckCarHit(Vector3 myStartPos){
-		Vector3 origin = myStartPos;
+	bool CheckCarHit(Vector3 rayStart){
+		Vector3 rayEnd = rayStart;
 		// The ray runs from 6 units behind to 16 ahead of the probe, 22 units long, along z only.
-		myStartPos.z -=6f;
-		origin.z += 16f;
+		rayStart.z -=6f;
+		rayEnd.z += 16f;
 
-		Vector3 direction = origin  - myStartPos;
+		Vector3 direction = rayEnd  - rayStart;
 	
 
-		return Physics.Raycast (myStartPos, direction, out car_hit, direction.magnitude , car_mask);
+		return Physics.Raycast (rayStart, direction, out car_hit, direction.magnitude , car_mask);
 	}
 }

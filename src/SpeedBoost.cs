@@ -102,7 +102,7 @@ public class SpeedBoost : Powerup, IPointerDownHandler, IPointerUpHandler {
 	public void OnPointerDown(PointerEventData data){
 
 		// The camera may have been switched since Init.
-		if (GameManager.Player.VehicleCameraController.ActiveCamera != this.activeCamera) {
+		if (GameManager.Player.VehicleCameraController.ActiveCamera != activeCamera) {
 			
 			ChangeActiveCamera ();	
 
@@ -213,7 +213,7 @@ public class SpeedBoost : Powerup, IPointerDownHandler, IPointerUpHandler {
 		}
 		// StartCoroutine cannot run on an inactive object, so the field of view is restored at
 		// once instead.
-		if (this.isActiveAndEnabled) {
+		if (isActiveAndEnabled) {
 			enumCamera = LerpCameraFadeOut (fadeOutTime);
 			StartCoroutine (enumCamera);
 		} else {
@@ -235,7 +235,7 @@ public class SpeedBoost : Powerup, IPointerDownHandler, IPointerUpHandler {
 		// Created after Cancel because Cancel stops enumSpeed; speed falls back to 1 over 2*3 = 6
 		// s.
 		enumSpeed = LerpSpeedMultFadeOut (fadeOutTime * 3);
-		if (this.isActiveAndEnabled) {
+		if (isActiveAndEnabled) {
 			StartCoroutine (enumSpeed);
 		} else {
 			player.SpeedMultiplier = 1f;

@@ -109,7 +109,7 @@ public class TrafficCar : MonoBehaviour
 		positionIndex = 0;
 		suitablePositions = null;
 
-		instanceIEnum = null;
+		instanceIEnumSlowDown = null;
 		instanceIEnumMovePosition = null;
 		instanceIEnumChangeLaneLock = null;
 
@@ -197,7 +197,7 @@ public class TrafficCar : MonoBehaviour
 	}
 	
 	void Update () {
-		FixedUpdate_Maybe();
+		MoveAlongLane();
 
 		// Below a multiplier of 1 the traffic slows further by a factor of 0.75; at 1 or above it
 		// runs at its own speed.
@@ -213,7 +213,7 @@ public class TrafficCar : MonoBehaviour
 
 	private float rigidBodyPosX;
 
-	private void FixedUpdate_Maybe () {
+	private void MoveAlongLane () {
 		if (GameManager.CurrentState == GameManager.GameState.Playing)
 			transform.localPosition = new Vector3 (rigidBodyPosX, 0, transform.localPosition.z + activeSpeed * Time.deltaTime);
 		else
@@ -249,7 +249,7 @@ public class TrafficCar : MonoBehaviour
 			collision.collider.GetComponent<PowerupCollectable>().OnCollected();
 			// Random.Range(0, 3) gives 0, 1 or 2, so the argument is -1, 0 or 1: left, either
 			// side, or right.
-			ChangeLane ((int)(UnityEngine.Random.Range(0, 3) - 1));
+			ChangeLane (UnityEngine.Random.Range(0, 3) - 1);
 		}
 	}
 	
@@ -284,14 +284,14 @@ public class TrafficCar : MonoBehaviour
 
 			// Only one slow-down runs at a time; a new one replaces the previous one at its
 			// current speed.
-			if (instanceIEnum != null)
+			if (instanceIEnumSlowDown != null)
 				
-				StopCoroutine( instanceIEnum );
+				StopCoroutine( instanceIEnumSlowDown );
 			
-			instanceIEnum = SlowDownTrafficCar ( endValue );
+			instanceIEnumSlowDown = SlowDownTrafficCar ( endValue );
 			
 			if (isActiveAndEnabled) {
-				StartCoroutine(instanceIEnum);
+				StartCoroutine(instanceIEnumSlowDown);
 				if (instanceIEnumFlashers != null)
 					StopCoroutine(instanceIEnumFlashers);
 				instanceIEnumFlashers = TurnFlashersOn();
@@ -300,7 +300,7 @@ public class TrafficCar : MonoBehaviour
 		}
 	}
 
-	protected System.Collections.IEnumerator instanceIEnum;
+	protected System.Collections.IEnumerator instanceIEnumSlowDown;
 	protected System.Collections.IEnumerator instanceIEnumMovePosition;
 
 	protected System.Collections.IEnumerator instanceIEnumChangeLaneSignals;
@@ -310,7 +310,7 @@ public class TrafficCar : MonoBehaviour
 	public bool ChangeLane (int rightOrLeft) {
 		SideChecker sideChecker = GameManager.instance.SideChecker.Spawn().GetComponent<SideChecker>();
 
-		sideChecker.transform.position = this.transform.position;
+		sideChecker.transform.position = transform.position;
 
 		// A new lane change is refused while a move is running or within 2 seconds of the last
 		// attempt. The side checker is recycled on both paths.
@@ -437,7 +437,7 @@ public class TrafficCar : MonoBehaviour
 		if (GameManager.gameMode != GameManager.GameMode.PoliceChase) {
 			endValue += UnityEngine.Random.Range(-0.7f, 0.7f);
 		}
-		Quaternion initialRot = this.transform.rotation;
+		Quaternion initialRot = transform.rotation;
 		// Wheels first steer about 1 degree toward the target lane, with a 180 degree base when
 		// driving in reverse.
 		if (endValue > startValue) {
@@ -507,7 +507,7 @@ public class TrafficCar : MonoBehaviour
 		float startTime 	= Time.time;
 		float startValue 	= actualSpeed;
 		
-		float overTime		= GameManager.Player.VehicleEngine.GetBrakingDistanceAccelerationMatrix();
+		float overTime		= GameManager.Player.VehicleEngine.GetBrakingDuration();
 		
 		TurnOnBrakes();
 
@@ -563,7 +563,7 @@ public class TrafficCar : MonoBehaviour
 	}
 	
 	public virtual IEnumerator FlashObject () {
-		Renderer[] carRenderers = transform.transform.GetComponentsInChildren<Renderer>();
+		Renderer[] carRenderers = transform.GetComponentsInChildren<Renderer>();
 		Projector projector		= transform.GetComponentInChildren<Projector>();
 
 		// Colliders go off first so a flashing car cannot collide again before it is recycled.

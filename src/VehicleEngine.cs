@@ -11,7 +11,7 @@ public class VehicleEngine : MonoBehaviour
     private float axleGearRatio = 8f;
     private float rpmMin = 3000f;
     private float rpmMax = 10000f;
-    private float rpmIdle = 6500f;
+    private float rpmShiftUp = 6500f;
     private float accelerationMult;
     private float brakeDistMult;
     private float steeringMult;
@@ -151,8 +151,8 @@ public class VehicleEngine : MonoBehaviour
         }
 
 
-        // Shifts up at rpmIdle, not rpmMax, and never past gear 4.
-        if (rPM >= rpmIdle && gear < 4) //Change to a higher gear
+        // Shifts up at rpmShiftUp, not rpmMax, and never past gear 4.
+        if (rPM >= rpmShiftUp && gear < 4) //Change to a higher gear
         {
             gear += 1;
             // Recomputed from the player's current speed so speed stays continuous across the
@@ -198,7 +198,7 @@ public class VehicleEngine : MonoBehaviour
     /// Calculate the estimated duration to brake according to braking power
     /// </summary>
     /// <returns>Braking duration</returns>
-    public float GetBrakingDistanceAccelerationMatrix()
+    public float GetBrakingDuration()
     {
         // Brake index 0 gives 20; index 100 gives 10.
         return 20 / brakeDistMult;

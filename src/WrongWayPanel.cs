@@ -5,7 +5,7 @@ using System.Collections;
 public class WrongWayPanel : MonoBehaviour {
    
     SimpleTween.Tween wrongWayTween;
-    SimpleTween.Tween wrongWayTween2;
+    SimpleTween.Tween wrongWayReturnTween;
     RectTransform wrongWayRect;
 
     Vector2 wrongWayPanelLoc;
@@ -77,9 +77,9 @@ public class WrongWayPanel : MonoBehaviour {
             // with them over the position.
             SimpleTween.SimpleTweener.RemoveTween(wrongWayTween);
 
-            if (wrongWayTween2 != null)
+            if (wrongWayReturnTween != null)
             {
-                SimpleTween.SimpleTweener.RemoveTween(wrongWayTween2);
+                SimpleTween.SimpleTweener.RemoveTween(wrongWayReturnTween);
             }
 
             wrongWayText.color = wrongWayPrevColor;
@@ -94,7 +94,7 @@ public class WrongWayPanel : MonoBehaviour {
                         Ease(SimpleTween.Easing.EaseIn).OnCompleted(()=> {
 
                             //Start timer
-                            if (this.gameObject.activeInHierarchy)
+                            if (gameObject.activeInHierarchy)
                             {
                                 // StartCoroutine cannot run on an inactive object, hence the
                                 // activeInHierarchy check.
@@ -147,12 +147,12 @@ public class WrongWayPanel : MonoBehaviour {
 
                 // The first tween aims at the slid-out spot, so an already-out panel holds the
                 // green result for 1 s before easing home.
-                if (this.gameObject.activeInHierarchy)
+                if (gameObject.activeInHierarchy)
                 {
-                    wrongWayTween2 = SimpleTween.SimpleTweener.AddTween<Vector2>(() => { return wrongWayRect.anchoredPosition; }, (x) => { wrongWayRect.anchoredPosition = x; },
+                    wrongWayReturnTween = SimpleTween.SimpleTweener.AddTween<Vector2>(() => { return wrongWayRect.anchoredPosition; }, (x) => { wrongWayRect.anchoredPosition = x; },
                         new Vector2(wrongWayPanelLoc.x, wrongWayPanelLoc.y), 1f).Ease(SimpleTween.Easing.EaseOut).OnCompleted(() =>
                         {
-                            if (this.gameObject.activeInHierarchy)
+                            if (gameObject.activeInHierarchy)
                             {
                                 // The original colour is restored only after the panel is back
                                 // home.
