@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// The main-menu jobs (M1..M10, O2, O3) driven through their buttons, then the rules they rest on.
+// The main-menu jobs driven through their buttons, then the rules they rest on.
 public class MenuTests : IDisposable
 {
     const string Main = "MainCanvas/MainMenu/";

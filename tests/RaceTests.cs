@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The race jobs (R1..R10, O1) from the menu's buttons through a level, then the rules they rest on.
+// The race jobs from the menu's buttons through a level, then the rules they rest on.
 public class RaceTests : IDisposable
 {
     const string Modes = "MainCanvas/GameModeMenu/";
